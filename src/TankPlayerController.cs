@@ -25,6 +25,7 @@ public class TankPlayerController : MonoBehaviour {
 
     // Reference to the TankUserInput script
     private TankUserInput TankUserInputScript;
+    private TankPhysicController TankPhysicControllerScript;
 
     [Header("Movement")]
     [Space(10)]
@@ -40,6 +41,7 @@ public class TankPlayerController : MonoBehaviour {
     {
         gameController = FindObjectOfType<GameController>();
         TankUserInputScript = GetComponent<TankUserInput>();
+        TankPhysicControllerScript = GetComponent<TankPhysicController>();
         TankRigidbody = GetComponent<Rigidbody>();
         // The centre of mass is 2 units below and 0.8 behind the pivot, which makes the body
         // harder to roll.
@@ -48,6 +50,11 @@ public class TankPlayerController : MonoBehaviour {
 
     void Update()
     {
+        // The joystick or keyboard input drives the tank.
+        TankPhysicControllerScript.Accel = TankUserInputScript.MovementVerticalInput;
+        TankPhysicControllerScript.Steer = TankUserInputScript.MovementHorizontalInput;
+        TankPhysicControllerScript.TurretDirection = TankUserInputScript.rotationHorizontalInput;
+        TankPhysicControllerScript.BarrelDirection = TankUserInputScript.rotationVerticalInput;
         Health();
         if (TankUserInputScript.Aiming)
         {

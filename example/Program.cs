@@ -1,0 +1,2 @@
+// placeholder, replaced by the Level 01 example
+class Program { static void Main() { } }

@@ -1,0 +1,365 @@
+// Stand-in for Unity's physics (part of the plain engine stand-in, see README.md). Plain, not a
+// solver: bodies move by MovePosition or by velocity and gravity in the fixed step, forces change
+// velocity, wheel colliders keep their torques and push their body; sphere, box and capsule
+// colliders are checked for overlap after each fixed step and send OnTrigger/OnCollision
+// Enter/Stay/Exit. Raycast, Linecast and OverlapSphere use the same shapes. Box rotation is
+// ignored in box-to-box overlaps (their world bounds are compared).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    [System.Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public RigidbodyConstraints constraints;
+        public Vector3 centerOfMass;
+        internal Vector3? movePosition;
+
+        public void MovePosition(Vector3 position) => movePosition = position;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
+
+        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
+            => AddForce(transform.TransformDirection(new Vector3(x, y, z)), mode);
+
+        /// <summary>Torque changes the angular velocity in degrees per second; inertia is taken as mass.</summary>
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) return;
+            switch (mode)
+            {
+                case ForceMode.Force: angularVelocity += torque / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: angularVelocity += torque * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: angularVelocity += torque / mass; break;
+                default: angularVelocity += torque; break;
+            }
+        }
+
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
+
+        public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force)
+            => AddTorque(transform.TransformDirection(new Vector3(x, y, z)), mode);
+
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
+        {
+            AddForce(force, mode);
+            AddTorque(Vector3.Cross(position - transform.position, force) * Mathf.Rad2Deg, mode);
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode = ForceMode.Force)
+        {
+            Vector3 offset = transform.position - (explosionPosition - Vector3.up * upwardsModifier);
+            float distance = Vector3.Distance(transform.position, explosionPosition);
+            if (distance > explosionRadius) return;
+            AddForce(offset.normalized * explosionForce * (1f - distance / explosionRadius), mode);
+        }
+
+        internal void Integrate(float dt)
+        {
+            if (movePosition.HasValue)
+            {
+                transform.position = movePosition.Value;
+                movePosition = null;
+            }
+            else if (!isKinematic) transform.position += velocity * dt;
+            if (isKinematic) return;
+            if (useGravity) velocity += Physics.gravity * dt;
+            velocity *= Mathf.Clamp01(1f - drag * dt);
+            angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+            if (angularVelocity.sqrMagnitude > 0f)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt, angularVelocity) * transform.rotation;
+        }
+
+        internal override void OnCloned() => movePosition = null;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger;
+        public Vector3 center;
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+
+        /// <summary>The point of this shape nearest to the given world point (the point itself when inside).</summary>
+        internal virtual Vector3 ClosestPoint(Vector3 point) => point;
+
+        internal virtual Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.zero);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+
+        float WorldRadius => radius * Mathf.Max(Mathf.Abs(transform.localScale.x), Mathf.Abs(transform.localScale.y), Mathf.Abs(transform.localScale.z));
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 middle = transform.TransformPoint(center);
+            Vector3 offset = point - middle;
+            return offset.magnitude <= WorldRadius ? point : middle + offset.normalized * WorldRadius;
+        }
+
+        internal override Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2f);
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 local = transform.InverseTransformPoint(point) - center;
+            Vector3 half = size * 0.5f;
+            var clamped = new Vector3(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y), Mathf.Clamp(local.z, -half.z, half.z));
+            return transform.TransformPoint(clamped + center);
+        }
+
+        internal override Bounds WorldBounds()
+        {
+            Vector3 half = size * 0.5f;
+            var corners = new List<Vector3>();
+            for (int i = 0; i < 8; i++)
+                corners.Add(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z)));
+            Vector3 min = corners.Aggregate(Vector3.Min), max = corners.Aggregate(Vector3.Max);
+            return new Bounds((min + max) * 0.5f, max - min);
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float height = 2f;
+        public int direction = 1;
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 axis = Vector3.zero;
+            axis[direction] = Mathf.Max(0f, height * 0.5f - radius);
+            Vector3 a = transform.TransformPoint(center - axis), b = transform.TransformPoint(center + axis);
+            Vector3 ab = b - a;
+            float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(point - a, ab) / ab.sqrMagnitude) : 0f;
+            Vector3 middle = a + ab * t, offset = point - middle;
+            return offset.magnitude <= radius ? point : middle + offset.normalized * radius;
+        }
+
+        internal override Bounds WorldBounds()
+        {
+            Vector3 extent = Vector3.one * radius * 2f;
+            extent[direction] = Mathf.Max(height, radius * 2f);
+            return new Bounds(transform.TransformPoint(center), transform.rotation * extent);
+        }
+    }
+
+    /// <summary>Keeps its torques; motor torque pushes its body along its forward axis, brake torque holds it.</summary>
+    public class WheelCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float motorTorque;
+        public float brakeTorque;
+        public float steerAngle;
+        float spin;
+
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+        {
+            pos = transform.position;
+            quat = transform.rotation * Quaternion.Euler(spin, steerAngle, 0f);
+        }
+
+        internal void Drive(float dt)
+        {
+            Rigidbody body = attachedRigidbody;
+            if (body == null || body.isKinematic) return;
+            Vector3 forward = body.transform.forward;
+            float speed = Vector3.Dot(body.velocity, forward);
+            if (brakeTorque > 0f) body.velocity -= forward * speed * Mathf.Clamp01(brakeTorque / body.mass * dt);
+            body.velocity += forward * (motorTorque / radius / body.mass * dt);
+            spin = Mathf.Repeat(spin + speed / radius * Mathf.Rad2Deg * dt, 360f);
+        }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center;
+        public Vector3 size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z)); }
+        public Vector3 min => center - size * 0.5f;
+        public Vector3 max => center + size * 0.5f;
+        public bool Intersects(Bounds other)
+            => min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+        public Vector3 normal;
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+        public ContactPoint[] contacts { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Vector3 normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
+
+        static List<Collider> Colliders() => Engine.ActiveObjects().SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled && !(c is WheelCollider)).ToList();
+
+        internal static void Simulate(float dt)
+        {
+            foreach (WheelCollider wheel in Engine.ActiveObjects().SelectMany(g => g.GetComponents<WheelCollider>()).Where(w => w.enabled))
+                wheel.Drive(dt);
+            foreach (Rigidbody body in Engine.ActiveObjects().SelectMany(g => g.GetComponents<Rigidbody>())) body.Integrate(dt);
+
+            List<Collider> colliders = Colliders();
+            var now = new Dictionary<(Collider, Collider), bool>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    if (bodyA == null && bodyB == null || bodyA != null && bodyA == bodyB) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    bool dynamic = bodyA != null && !bodyA.isKinematic || bodyB != null && !bodyB.isKinematic;
+                    if (!trigger && !dynamic || !Overlap(a, b, out Vector3 point)) continue;
+                    now[(a, b)] = trigger;
+                    string phase = touching.TryGetValue((a, b), out bool wasTrigger) && wasTrigger == trigger ? "Stay" : "Enter";
+                    Notify(a, b, trigger, phase, point);
+                }
+            foreach (var pair in touching.Keys.Where(k => !now.ContainsKey(k)).ToList())
+                if (pair.Item1 && pair.Item2) Notify(pair.Item1, pair.Item2, touching[pair], "Exit", pair.Item1.ClosestPoint(pair.Item2.transform.position));
+            touching.Clear();
+            foreach (var pair in now) touching[pair.Key] = pair.Value;
+        }
+
+        static void Notify(Collider a, Collider b, bool trigger, string phase, Vector3 point)
+        {
+            if (trigger)
+            {
+                SendTo(a, "OnTrigger" + phase, b);
+                SendTo(b, "OnTrigger" + phase, a);
+                return;
+            }
+            Vector3 velocityA = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
+            Vector3 velocityB = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
+            Vector3 normal = (a.transform.position - b.transform.position).normalized;
+            SendTo(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = velocityB - velocityA, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
+            SendTo(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = velocityA - velocityB, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
+        }
+
+        static void SendTo(Collider receiver, string message, object argument)
+        {
+            if (!receiver) return;
+            Engine.SendToObject(receiver.gameObject, message, argument);
+            Rigidbody body = receiver.attachedRigidbody;
+            if (body && body.gameObject != receiver.gameObject) Engine.SendToObject(body.gameObject, message, argument);
+        }
+
+        static bool Overlap(Collider a, Collider b, out Vector3 point)
+        {
+            point = Vector3.zero;
+            if (!a.WorldBounds().Intersects(b.WorldBounds())) return false;
+            if (a is BoxCollider && b is BoxCollider)
+            {
+                Bounds x = a.WorldBounds(), y = b.WorldBounds();
+                point = (Vector3.Max(x.min, y.min) + Vector3.Min(x.max, y.max)) * 0.5f;
+                return true;
+            }
+            // Walks the nearest points of the two shapes towards each other; they meet when they overlap.
+            Vector3 onA = a.ClosestPoint(b.WorldBounds().center);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 onB = b.ClosestPoint(onA);
+                onA = a.ClosestPoint(onB);
+                if ((onA - onB).sqrMagnitude < 1e-6f)
+                {
+                    point = onA;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
+        {
+            hitInfo = default;
+            Vector3 step = direction.normalized;
+            float best = maxDistance;
+            bool found = false;
+            foreach (Collider collider in Colliders())
+            {
+                // Marches along the ray by the distance to the shape until it touches.
+                float travelled = 0f;
+                for (int i = 0; i < 64 && travelled <= best; i++)
+                {
+                    Vector3 at = origin + step * travelled;
+                    float gap = Vector3.Distance(collider.ClosestPoint(at), at);
+                    if (gap < 1e-3f)
+                    {
+                        best = travelled;
+                        found = true;
+                        Vector3 normal = (at - collider.WorldBounds().center).normalized;
+                        hitInfo = new RaycastHit { point = at, distance = travelled, collider = collider, normal = normal };
+                        break;
+                    }
+                    travelled += gap;
+                }
+            }
+            return found;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity) => Raycast(origin, direction, out _, maxDistance);
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Raycast(start, end - start, out hitInfo, Vector3.Distance(start, end));
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+            => Colliders().Where(c => Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
+
+        internal static void Reset() => touching.Clear();
+    }
+}
