@@ -2,7 +2,7 @@
 // solver: bodies move by MovePosition or by velocity and gravity in the fixed step, forces change
 // velocity, wheel colliders keep their torques and push their body; sphere, box and capsule
 // colliders are checked for overlap after each fixed step and send OnTrigger/OnCollision
-// Enter/Stay/Exit. Raycast, Linecast and OverlapSphere use the same shapes. Box rotation is
+// Enter/Stay/Exit; a body stops moving into what it collides with. Raycast, Linecast and OverlapSphere use the same shapes. Box rotation is
 // ignored in box-to-box overlaps (their world bounds are compared).
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +95,7 @@ namespace UnityEngine
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
-            if (angularVelocity.sqrMagnitude > 0f)
+            if (angularVelocity.sqrMagnitude > 0f && (constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt, angularVelocity) * transform.rotation;
         }
 
@@ -287,9 +287,22 @@ namespace UnityEngine
             }
             Vector3 velocityA = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
             Vector3 velocityB = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
-            Vector3 normal = (a.transform.position - b.transform.position).normalized;
+            Vector3 normal = phase == "Exit" ? Vector3.zero : Support(a, b);
+            if (phase != "Exit") Support(b, a);
             SendTo(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = velocityB - velocityA, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
             SendTo(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = velocityA - velocityB, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
+        }
+
+        /// <summary>The contact normal from other to body; a resting body stops moving into what it touches.</summary>
+        static Vector3 Support(Collider body, Collider other)
+        {
+            Vector3 centre = body.WorldBounds().center;
+            Vector3 normal = (centre - other.ClosestPoint(centre)).normalized;
+            Rigidbody rigidbody = body.attachedRigidbody;
+            if (rigidbody == null || rigidbody.isKinematic) return normal;
+            float into = Vector3.Dot(rigidbody.velocity, normal);
+            if (into < 0f) rigidbody.velocity -= normal * into;
+            return normal;
         }
 
         static void SendTo(Collider receiver, string message, object argument)
