@@ -217,10 +217,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
             => StartCoroutine((IEnumerator)Engine.FindMessage(GetType(), methodName, 0).Invoke(this, null));
 
-        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
-
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
-
         public static void print(object message) => Debug.Log(message);
 
         internal override void OnCloned()

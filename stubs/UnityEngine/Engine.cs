@@ -132,7 +132,13 @@ namespace UnityEngine
             if (inFrame) AwakeHierarchy(g);
         }
 
-        internal static void OnDeactivated(GameObject g) => coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
+        internal static void OnDeactivated(GameObject g) => StopCoroutines(c => !c.owner.gameObject.activeInHierarchy);
+
+        internal static void StopCoroutines(Predicate<Coroutine> match)
+        {
+            foreach (Coroutine coroutine in coroutines.Where(c => match(c))) coroutine.done = true;
+            coroutines.RemoveAll(match);
+        }
 
         static void AwakeHierarchy(GameObject g)
         {
@@ -211,7 +217,7 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in coroutines.ToList())
             {
-                if (!coroutines.Contains(coroutine) || coroutine.owner.destroyed) continue;
+                if (coroutine.done || coroutine.owner.destroyed) continue;
                 bool ready = endOfFrame ? coroutine.waitingOn is WaitForEndOfFrame : Ready(coroutine);
                 if (ready) Advance(coroutine);
             }
@@ -284,7 +290,7 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
             }
             target.destroyed = true;
-            coroutines.RemoveAll(c => c.owner.destroyed);
+            StopCoroutines(c => c.owner.destroyed);
         }
 
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
@@ -356,7 +362,7 @@ namespace UnityEngine
         static void LoadNow(string name)
         {
             foreach (GameObject g in objects.Where(g => g.InScene).ToList()) DestroyNow(g);
-            coroutines.Clear();
+            StopCoroutines(c => true);
             destroyQueue.Clear();
             activeScene = new Scene(name, sceneNames.IndexOf(name));
             if (sceneBuilders.TryGetValue(name, out Action build)) build();

@@ -34,16 +34,21 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position) => movePosition = position;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        /// <summary>The change of velocity a force gives in the given mode over one fixed step.</summary>
+        Vector3 Change(Vector3 force, ForceMode mode)
         {
-            if (isKinematic) return;
             switch (mode)
             {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
+                case ForceMode.Force: return force / mass * Time.fixedDeltaTime;
+                case ForceMode.Acceleration: return force * Time.fixedDeltaTime;
+                case ForceMode.Impulse: return force / mass;
+                default: return force;
             }
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (!isKinematic) velocity += Change(force, mode);
         }
 
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
@@ -54,14 +59,8 @@ namespace UnityEngine
         /// <summary>Torque changes the angular velocity in degrees per second; inertia is taken as mass.</summary>
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            if (isKinematic || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) return;
-            switch (mode)
-            {
-                case ForceMode.Force: angularVelocity += torque / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: angularVelocity += torque * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: angularVelocity += torque / mass; break;
-                default: angularVelocity += torque; break;
-            }
+            if (!isKinematic && (constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
+                angularVelocity += Change(torque, mode);
         }
 
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
