@@ -76,7 +76,7 @@ public class TargetPositionDetector : MonoBehaviour
         var dy = transform.eulerAngles.y;
         if (dy > 180)
         {
-            dy = 360 - dy;
+            dy = dy - 360;
         }
 
         angle -= dy;

@@ -413,6 +413,10 @@ public class PlayerTests
         target.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Step();
         Near(new Vector2(0, 515), rect.anchoredPosition);
+        target.transform.rotation = Quaternion.Euler(0, 270, 0);
+        target.target.transform.position = new Vector3(-10, 0, 0);
+        Host.Step();
+        Near(new Vector2(0, 515), rect.anchoredPosition);
         target.transform.rotation = Quaternion.identity;
         target.target.transform.position = new Vector3(-10, 0, -10);
         Host.Step();
