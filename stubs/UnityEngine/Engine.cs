@@ -43,7 +43,6 @@ namespace UnityEngine
         internal static float frameDelta;
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -78,7 +77,7 @@ namespace UnityEngine
             fixedTimeLeft = 0f;
             inFrame = false;
             Physics.Reset();
-            Time.time = Time.realtimeSinceStartup = Time.unscaledDeltaTime = Time.frameDelta = 0f;
+            Time.time = Time.realtimeSinceStartup = Time.frameDelta = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
@@ -228,7 +227,6 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.frameCount++;
-            Time.unscaledDeltaTime = frameTime;
             Time.realtimeSinceStartup += frameTime;
             Time.frameDelta = frameTime * Time.timeScale;
             Time.time += Time.frameDelta;

@@ -65,12 +65,6 @@ namespace UnityEngine
         /// <summary>Presses a button: GetButtonDown is true during the next frame.</summary>
         public static void PressButton(string name) => Input.pressed.Add(name);
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         /// <summary>Sends OnApplicationPause to every active script, as the device does.</summary>
         public static void Pause(bool paused)
         {

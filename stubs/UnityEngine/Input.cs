@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
 
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
     }
 
@@ -51,7 +49,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { }
-        public static void LogError(object message) => System.Console.Error.WriteLine(message);
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }

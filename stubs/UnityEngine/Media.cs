@@ -90,36 +90,30 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public Material(Material source)
         {
-            name = source.name;
-            shader = source.shader;
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
-            color = source.color;
         }
     }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial;
         Material instance;
 
-        /// <summary>The renderer's own copy of its shared material, made on first use.</summary>
+        /// <summary>The renderer's own material, made on first use; a copy made by Instantiate gets its own.</summary>
         public Material material
         {
-            get => instance ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Standard"));
+            get => instance ??= new Material(Shader.Find("Standard"));
             set => instance = value;
         }
 
-        internal override void OnCloned() => instance = null;
+        internal override void OnCloned() => instance = instance == null ? null : new Material(instance);
     }
 
     public class MeshRenderer : Renderer { }
@@ -127,8 +121,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float aspect => (float)Screen.width / Screen.height;
+        float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main => Engine.ActiveObjects().Where(g => g.tag == "MainCamera")
             .SelectMany(g => g.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);

@@ -25,7 +25,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
@@ -93,7 +92,6 @@ namespace UnityEngine
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
-            angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
             if (angularVelocity.sqrMagnitude > 0f && (constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt, angularVelocity) * transform.rotation;
         }
@@ -184,13 +182,12 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float motorTorque;
         public float brakeTorque;
-        public float steerAngle;
         float spin;
 
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
             pos = transform.position;
-            quat = transform.rotation * Quaternion.Euler(spin, steerAngle, 0f);
+            quat = transform.rotation * Quaternion.Euler(spin, 0f, 0f);
         }
 
         internal void Drive(float dt)
@@ -229,7 +226,6 @@ namespace UnityEngine
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
@@ -284,12 +280,10 @@ namespace UnityEngine
                 SendTo(b, "OnTrigger" + phase, a);
                 return;
             }
-            Vector3 velocityA = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
-            Vector3 velocityB = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
             Vector3 normal = phase == "Exit" ? Vector3.zero : Support(a, b);
             if (phase != "Exit") Support(b, a);
-            SendTo(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = velocityB - velocityA, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
-            SendTo(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = velocityA - velocityB, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
+            SendTo(a, "OnCollision" + phase, new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
+            SendTo(b, "OnCollision" + phase, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
         }
 
         /// <summary>The contact normal from other to body; a resting body stops moving into what it touches.</summary>

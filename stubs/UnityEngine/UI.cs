@@ -26,7 +26,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
@@ -44,12 +43,10 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public bool isPointerDown { get; private set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Image image;
 
-        public virtual void OnPointerDown(PointerEventData eventData) => isPointerDown = true;
-        public virtual void OnPointerUp(PointerEventData eventData) => isPointerDown = false;
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
