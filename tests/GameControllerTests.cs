@@ -13,7 +13,7 @@ public class GameControllerTests
         var messages = new List<string>();
         for (int index = 2; index <= 6; index++)
         {
-            int level = index + 1, mode = index % 3 + 1;
+            int level = index + 1, mode = (index + 2) % 3 + 1;
             TestScene.Open($"Level 0{level}");
             GameController game = TestScene.Game(mode);
             GameObject resume = GameObject.Find("Resume Button");
