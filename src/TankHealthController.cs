@@ -24,7 +24,7 @@ public class TankHealthController : MonoBehaviour {
     {
         TankStateControllerScript = GetComponent<TankStateController>();
         HealthBar = this.transform.Find("Tank Canvas").Find("HealthBG").Find("HealthBar").GetComponent<Image>();
-        TankCanvas = GameObject.Find("Tank Canvas");
+        TankCanvas = this.transform.Find("Tank Canvas").gameObject;
     }
 
     void Update()

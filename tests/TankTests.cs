@@ -22,7 +22,10 @@ public class TankTests
         Camera camera = Camera.main;
 
         Drag(Object.FindObjectOfType<LeftJoystick>(), 0, 1);
+        Drag(Object.FindObjectOfType<RightJoystick>(), 1, 1);
         Host.Run(1);
+        Assert.InRange(physic.Turret.localEulerAngles.y, 20f, 50f);
+        Assert.Equal(350f, physic.Barrel.localEulerAngles.x, 2);
         Assert.Equal(1f, physic.Accel);
         Assert.Equal(25f, wheel.motorTorque);
         Assert.Equal(0f, wheel.brakeTorque);
@@ -32,6 +35,7 @@ public class TankTests
         Assert.True(Vector3.Dot(rig.forward, player.transform.position - rig.position) > 0f);
 
         Object.FindObjectOfType<LeftJoystick>().OnPointerUp(new PointerEventData(null));
+        Object.FindObjectOfType<RightJoystick>().OnPointerUp(new PointerEventData(null));
         Host.Run(0.5f);
         Assert.Equal(10000f, wheel.brakeTorque);
         Assert.Equal(0f, Vector3.Dot(player.GetComponent<Rigidbody>().velocity, player.transform.forward), 3);
@@ -202,13 +206,18 @@ public class TankTests
     public void EnemyShootsAimsOrDrivesByItsDistanceToThePlayer()
     {
         Transform target = EnemyScene(Vector3.zero, new Vector3(0, 0, 100));
-        target.position = new Vector3(19, 0, 0);
         TankStateController enemy = Enemy();
         enemy.ShootTimeDelay = 3;
         var physic = enemy.GetComponent<TankPhysicController>();
+        void Place(float x, float z) => target.position = enemy.transform.position + new Vector3(x, 0, z);
         Host.Step();
+        Host.Run(1);
+        Assert.Equal(1f, physic.Accel);
 
+        // Within 20 it stops, aims and fires every ShootTimeDelay; the muzzle flash lasts 2 s.
+        Place(19, 0);
         Host.Run(2.9f);
+        Assert.Equal(0f, physic.Accel);
         Assert.Empty(Shells());
         Host.Run(0.3f);
         GameObject shell = Assert.Single(Shells());
@@ -221,21 +230,22 @@ public class TankTests
         Host.Run(1);
         Assert.Equal(2, Shells().Length);
 
-        target.position = new Vector3(0, 0, -21);
+        // Within 40 it only aims; from 40 to 50 it neither aims nor drives; beyond 50 it drives.
+        Place(0, -21);
         Host.Run(3);
         Assert.Equal(2, Shells().Length);
         Assert.True(Vector3.Dot(enemy.Turret.transform.forward, Vector3.back) > 0.99f);
-
-        target.position = new Vector3(-41, 0, 0);
-        Host.Run(2);
+        Place(-41, 0);
+        Host.Run(1);
         Assert.True(Vector3.Dot(enemy.Turret.transform.forward, Vector3.back) > 0.99f);
+        float z = enemy.transform.position.z;
+        Place(0, -49);
+        Host.Run(1);
         Assert.Equal(0f, physic.Accel);
-
-        target.position = new Vector3(0, 0, -51);
+        Place(0, -51);
         Host.Run(1);
         Assert.Equal(1f, physic.Accel);
-        Assert.True(enemy.transform.position.z > 0.5f);
-        Assert.Equal(2, Shells().Length);
+        Assert.True(enemy.transform.position.z > z + 0.5f);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -244,6 +254,7 @@ public class TankTests
     {
         Transform target = EnemyScene(Vector3.zero, new Vector3(0, 0, 200));
         Camera camera = Camera.main;
+        GameObject otherCanvas = TestScene.Child(new GameObject("Other Tank"), "Tank Canvas");
         TankStateController enemy = Enemy();
         var physic = enemy.GetComponent<TankPhysicController>();
         var health = enemy.GetComponent<TankHealthController>();
@@ -274,6 +285,8 @@ public class TankTests
         Host.Step();
         Assert.True(health.IsDamage);
         Assert.False(canvas.activeSelf);
+        Assert.True(otherCanvas.activeSelf);
+        Hit(enemy, "RPG");
         Assert.Equal(0f, health.CurrentHealth);
 
         enemy.damage = false;
@@ -302,7 +315,7 @@ public class TankTests
         source.ForceModel = ForceMode.Impulse;
         source.TankDestroyObject = new GameObject("Wreck");
         Host.Step();
-        Assert.True(near.velocity.x > 10f);
+        Assert.Equal(50f, near.velocity.x, 3);
         Assert.Equal(Vector3.zero, far.velocity);
         Assert.Equal(10f, source.SphereColliderComponent.radius);
         Host.Run(4.8f);
