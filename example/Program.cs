@@ -245,8 +245,8 @@ static class Program
         Console.WriteLine($"scene loaded next: {SceneManager.GetActiveScene().name}");
         var saved = Object.FindObjectOfType<GlobalController>();
         if (saved != null)
-            Console.WriteLine($"saved progress read back: WinLevel1 {saved.WinLevel1}, Level1StarsEasy {saved.Level1StarsEasy} " +
-                $"(rockets used {game.consumeBulletNumber}), rockets left {saved.RPGBulletNumber}");
+            Console.WriteLine($"saved progress, read back by its GlobalController: WinLevel1 {saved.WinLevel1}, " +
+                $"stars Level1StarsEasy {saved.Level1StarsEasy} (from {game.consumeBulletNumber} rockets used), rockets {saved.RPGBulletNumber}");
         foreach (Exception error in Host.Exceptions) Console.WriteLine($"script error: {error.Message}");
     }
 }
