@@ -26,6 +26,18 @@ public class VehicleTests
 
     static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
+    /// <summary>An "RPG" hit replaces the vehicle with one wreck, which is removed after the given seconds.</summary>
+    static void RocketLeavesAWreckFor(Component vehicle, Vector3 at, float seconds)
+    {
+        Solid("RPG", at, Vector3.one);
+        Host.Step(2);
+        Assert.True(vehicle == null);
+        Assert.Equal(1, Count("Wreck(Clone)"));
+        Host.Run(seconds);
+        Assert.Equal(0, Count("Wreck(Clone)"));
+        Assert.Empty(Host.Exceptions);
+    }
+
     static bool Says(AudioSource voice, AudioClip clip, float seconds)
         => Host.RunUntil(() => !voice.isPlaying, 2f) && Host.RunUntil(() => voice.clip == clip && voice.isPlaying, seconds);
 
@@ -427,13 +439,7 @@ public class VehicleTests
         Vector3 end = car.transform.position;
         Assert.InRange(end.z, 6.5f, 8f);
 
-        Solid("RPG", end, Vector3.one);
-        Host.Step(2);
-        Assert.True(car == null);
-        Assert.Equal(1, Count("Wreck(Clone)"));
-        Host.Run(10f);
-        Assert.Equal(0, Count("Wreck(Clone)"));
-        Assert.Empty(Host.Exceptions);
+        RocketLeavesAWreckFor(car, end, 10f);
     }
 
     [Fact]
@@ -458,13 +464,7 @@ public class VehicleTests
         Host.Run(0.5f);
         Assert.Equal(end, boat.transform.position);
 
-        Solid("RPG", end, Vector3.one);
-        Host.Step(2);
-        Assert.True(boat == null);
-        Assert.Equal(1, Count("Wreck(Clone)"));
-        Host.Run(5f);
-        Assert.Equal(0, Count("Wreck(Clone)"));
-        Assert.Empty(Host.Exceptions);
+        RocketLeavesAWreckFor(boat, end, 5f);
     }
 
     [Fact]
