@@ -144,7 +144,7 @@ static class Program
         // The enemy tank drives "Waypoint Group 1": each wave turns on one such group.
         GameObject tank = Make("Enemy Tank", "Enemy", position: new Vector3(0f, -50f, 0f));
         var tankBody = tank.AddComponent<Rigidbody>();
-        tankBody.mass = 500f;
+        tankBody.mass = 5000f;
         Box(tank, new Vector3(3f, 2f, 5f));
         var enemyTank = tank.AddComponent<MobileEnemyTankController>();
         enemyTank.moveSpeed = 4f;
@@ -169,8 +169,9 @@ static class Program
 
         GameObject wave0 = WaypointGroup("Waypoint Group A", "Waypoint Group 1", new Vector3(-20f, 2f, 45f), new Vector3(20f, 2f, 45f));
         GameObject wave1 = WaypointGroup("Waypoint Group B", "Waypoint Group 1", new Vector3(25f, 2f, 40f), new Vector3(25f, 2f, 70f));
+        GameObject wave2 = WaypointGroup("Waypoint Group C", "Waypoint Group 1", new Vector3(-25f, 2f, 40f), new Vector3(-25f, 2f, 70f));
         WaypointGroup("Airplane Route", "Waypoint Group 2", new Vector3(-200f, 80f, 300f), new Vector3(200f, 80f, 300f), new Vector3(0f, 80f, 400f));
-        Make("Level 1 Attack Controller").AddComponent<Level1AttackController>().WaypointGroups = new[] { wave0, wave1 };
+        Make("Level 1 Attack Controller").AddComponent<Level1AttackController>().WaypointGroups = new[] { wave0, wave1, wave2 };
 
         Box(Make("Attack Point", position: new Vector3(0f, 1f, 10f)), new Vector3(10f, 4f, 2f), true).gameObject.AddComponent<AttackPoint>();
         Box(Make("End Point", position: new Vector3(0f, 1f, 28f)), new Vector3(10f, 4f, 2f), true).gameObject.AddComponent<EndPoint>();

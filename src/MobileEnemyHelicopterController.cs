@@ -1,5 +1,5 @@
 /// <summary>
 /// The enemy helicopter flies its route, shoots, falls when damaged and respawns as
-/// MobileEnemyAirplaneController does.
+/// MobileEnemyAircraftController does.
 /// </summary>
-public class MobileEnemyHelicopterController : MobileEnemyAirplaneController { }
+public class MobileEnemyHelicopterController : MobileEnemyAircraftController { }

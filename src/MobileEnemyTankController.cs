@@ -1,4 +1,4 @@
 /// <summary>
-/// The enemy tank follows its route, explodes and respawns as MobileEnemyCarController does.
+/// The enemy tank follows its route, explodes and respawns as MobileEnemyGroundVehicleController does.
 /// </summary>
-public class MobileEnemyTankController : MobileEnemyCarController { }
+public class MobileEnemyTankController : MobileEnemyGroundVehicleController { }

@@ -9,6 +9,12 @@ public class OtherPlayerCarDamage : MonoBehaviour {
 	
 	}
 
+	void OnCollisionEnter(Collision Other){
+		//Object has collided
+		if (Other.gameObject.tag == "RPG" || Other.gameObject.tag == "Tank Bullet")
+			Explosion();
+	}
+
 	//Fungsi Explode
 	public void Explosion(){
 		// This guards a second call in the same frame, before the deferred Destroy has removed the

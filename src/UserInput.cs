@@ -83,6 +83,8 @@ public class UserInput : MonoBehaviour {
             return;
         }
 
+        // A running wave locks the movement buttons.
+        Attacking = gameController.isAttack;
         PlatformInput();
         UIManager();
     }

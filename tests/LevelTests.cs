@@ -15,10 +15,11 @@ public class LevelTests
 
     [Theory]
     [InlineData(typeof(Level1AttackController), true, false, true)]
+    [InlineData(typeof(Level3AttackController), false, true, false)]
     [InlineData(typeof(Level8AttackController), true, false, false)]
-    public void AttackPointStartsWavesThatEndWithTheTankAndRespawnTheAirplaneOnListedWaves(System.Type level, bool first, bool second, bool third)
+    public void AttackPointStartsWavesThatEndWithTheEnemyAndRespawnTheAirplaneOnListedWaves(System.Type level, bool first, bool second, bool third)
     {
-        var tank = (MobileEnemyTankController)Level(level, new Vector3(0, 0, 40), new Vector3(20, 0, 40), new Vector3(0, 0, 60));
+        Component enemy = Level(level, new Vector3(0, 0, 40), new Vector3(20, 0, 40), new Vector3(0, 0, 60));
         AttackPoint point = Zone<AttackPoint>(Vector3.back * 20);
         Host.Step(5);
         Assert.All(groups, g => Assert.False(g.activeSelf));
@@ -32,15 +33,23 @@ public class LevelTests
             Assert.True(game.enterAttackPoint);
             Assert.False(point.gameObject.activeSelf);
             Assert.True(game.isAttack && mate.attack && groups[wave].activeSelf);
-            Assert.True(Vector3.Distance(groups[wave].transform.GetChild(0).position, tank.transform.position) < 0.5f);
+            Transform route = groups[wave].transform;
+            Assert.True(Vector3.Distance(route.GetChild(0).position, enemy.transform.position) < 0.5f);
+            if (enemy is MobileEnemyTankController)
+            {
+                // The tank comes back upright and drives its route.
+                Host.Run(1f);
+                Assert.True(Vector3.Angle(enemy.transform.up, Vector3.up) < 1f);
+                Assert.True(Vector3.Distance(route.GetChild(1).position, enemy.transform.position) < 8f);
+            }
 
             plane.tag = "Untagged";
             var rocket = TestScene.Add<SphereCollider>("Rocket", "RPG Bullet");
-            rocket.transform.position = tank.transform.position;
+            rocket.transform.position = enemy.transform.position;
             Assert.True(Host.RunUntil(() => !game.isAttack, 1f));
             Object.Destroy(rocket.gameObject);
-            Assert.True(game.tankExploded);
-            Assert.False(groups[wave].activeSelf || mate.attack);
+            Assert.True(game.tankExploded || game.helicopterExploded);
+            Assert.False(game.airplaneExploded || groups[wave].activeSelf || mate.attack);
             Assert.Equal(respawns[wave], plane.CompareTag("Enemy"));
         }
         Host.Step(5);
@@ -61,6 +70,15 @@ public class LevelTests
             Assert.Equal(visible, game.enemyIsVisible);
         }
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void Level6WavesTakeTheCarsButNotTheTank()
+    {
+        Level(typeof(Level6AttackController));
+        MobileEnemyCarController[] cars = Object.FindObjectOfType<Level6AttackController>().enemyCar;
+        Assert.Equal(2, cars.Length);
+        Assert.All(cars, car => Assert.IsType<MobileEnemyCarController>(car));
     }
 
     [Fact]
@@ -185,27 +203,45 @@ public class LevelTests
         Assert.Equal(0, next.Level5StarsEasy);
     }
 
-    /// <summary>A level with the player at the origin facing +z, the airplane, the companion, the
-    /// enemy (the helicopter on level 3, else the tank) and one waypoint group per wave.</summary>
+    /// <summary>A level on the ground with the player at the origin facing +z, the enemy (the
+    /// helicopter on level 3, else the tank, with two cars on level 6), the airplane, the companion
+    /// and one waypoint group per wave.</summary>
     Component Level(System.Type type, params Vector3[] waves)
     {
         TestScene.Open();
         game = TestScene.Game();
+        TestScene.MainCamera();
+        var ground = TestScene.Add<BoxCollider>("Ground");
+        ground.size = new Vector3(200f, 1f, 200f);
+        ground.transform.position = Vector3.down;
         player = Mover("Player", "Player", 0f);
         player.position = Vector3.zero;
-        plane = Enemy<MobileEnemyAirplaneController>(Vector3.up * 500f);
-        plane.airplaneMesh = plane.gameObject.AddComponent<MeshRenderer>();
-        plane.damagedSmokeParticle = TestScene.Particles(plane.gameObject);
         Component enemy;
-        if (type == typeof(Level3AttackController)) enemy = Enemy<MobileEnemyHelicopterController>(Vector3.forward * 50f);
+        if (type == typeof(Level3AttackController))
+        {
+            var helicopter = Enemy<MobileEnemyHelicopterController>(Vector3.forward * 50f);
+            helicopter.gameObject.AddComponent<SphereCollider>();
+            helicopter.airplaneID = 1;
+            helicopter.movementSpeed = 0;
+            helicopter.damagable = true;
+            Damaged(helicopter);
+            enemy = helicopter;
+        }
         else
         {
-            var tank = Enemy<MobileEnemyTankController>(Vector3.forward * 50f);
+            var tank = Enemy<MobileEnemyTankController>(Vector3.up * 50f);
+            tank.GetComponent<Rigidbody>().useGravity = true;
             tank.gameObject.AddComponent<BoxCollider>();
+            tank.moveSpeed = 4;
+            tank.wheels = new Transform[0];
             tank.carExplosionSmock = TestScene.Particles(tank.gameObject);
             tank.carExplosionFire = TestScene.Particles(tank.gameObject);
             enemy = tank;
         }
+        if (type == typeof(Level6AttackController))
+            for (int i = 1; i <= 2; i++) Enemy<MobileEnemyCarController>(Vector3.left * 10f * i);
+        plane = Enemy<MobileEnemyAirplaneController>(Vector3.up * 500f);
+        Damaged(plane);
         mate = TestScene.Add<Animator>("Companion").gameObject.AddComponent<OtherPlayerController>();
         groups = waves.Select(at =>
         {
@@ -218,6 +254,12 @@ public class LevelTests
         controller.WaypointGroups = groups;
         Host.Step();
         return enemy;
+    }
+
+    static void Damaged(MobileEnemyAircraftController aircraft)
+    {
+        aircraft.airplaneMesh = aircraft.gameObject.AddComponent<MeshRenderer>();
+        aircraft.damagedSmokeParticle = TestScene.Particles(aircraft.gameObject);
     }
 
     static T Enemy<T>(Vector3 at) where T : Component

@@ -244,9 +244,10 @@ public class PlayerTests
     }
 
     [Fact]
-    public void ShootButtonShowsOnlyWhileAimingAndNotReloading_AttackingLocksDirections()
+    public void ShootButtonShowsOnlyWhileAimingAndNotReloading_AWaveLocksDirections()
     {
-        UserInput input = Player();
+        UserInput input = Player(platform: RuntimePlatform.Android);
+        GameController game = Object.FindObjectOfType<GameController>();
         Host.Step();
         Assert.False(input.shootButton.image.enabled || input.shootButton.interactable || input.crossHair.enabled);
         input.AimButton();
@@ -256,13 +257,21 @@ public class PlayerTests
         Host.Step();
         Assert.False(input.shootButton.image.enabled || input.shootButton.interactable || input.crossHair.enabled);
 
-        input.Attacking = true;
+        game.isAttack = true;
+        input.UpButtonPointerDown();
         Host.Step();
+        Assert.Equal(0f, input.MovementInputVertical);
         Assert.False(input.UpButton.interactable || input.LeftButton.interactable || input.jumpButton.interactable || input.automoveButton.interactable);
         input.AutoMoveButton();
         Host.Step();
         Assert.True(input.jumpButton.interactable && input.automoveButton.interactable);
         Assert.False(input.DownButton.interactable);
+
+        input.AutoMoveButton();
+        game.isAttack = false;
+        Host.Step();
+        Assert.Equal(1f, input.MovementInputVertical);
+        Assert.True(input.UpButton.interactable && input.jumpButton.interactable && input.automoveButton.interactable);
     }
 
     [Fact]

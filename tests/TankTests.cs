@@ -145,6 +145,8 @@ public class TankTests
         TestScene.Open();
         TankPlayerController player = Player(mass: 100000);
         GameController game = Object.FindObjectOfType<GameController>();
+        game.gameOverCamera.AddComponent<GameOverCamera>().cameraBasePosOffset = new Vector3(0, 0, -10);
+        Camera.main.gameObject.AddComponent<EZCameraShake.CameraShaker>();
         Host.Step();
         Image bar = player.HealthBar;
 
@@ -164,9 +166,16 @@ public class TankTests
         Assert.True(game.gameOver);
         Assert.Equal(1, game.gameOverIndex);
         Assert.True(player == null);
-        Assert.NotNull(GameObject.Find("Tank Exploded(Clone)"));
+        // The game-over camera circles the wreck, wherever the blast throws it.
+        Transform wreck = GameObject.Find("Tank Exploded(Clone)").transform;
+        wreck.position += new Vector3(30, 0, 0);
+        Transform camera = game.gameOverCamera.transform;
+        Host.Step();
+        float radius = Vector3.Distance(camera.position, wreck.position);
         Host.Run(1);
         Assert.NotNull(GameObject.Find("Tank Exploded(Clone)"));
+        Assert.Equal(radius, Vector3.Distance(camera.position, wreck.position), 2);
+        Assert.True(Vector3.Angle(camera.forward, wreck.position - camera.position) < 1f);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -409,7 +418,7 @@ public class TankTests
         player.Turret = tank.transform.Find("Turret").gameObject;
         player.Barrel = player.ShootPos = player.LookPoint = tank.transform.Find("Turret/Barrel").gameObject;
         player.TankBulletPrefab = Prefab("Shell", "Shell");
-        player.TankExplodedPrefab = Prefab("Tank Exploded");
+        player.TankExplodedPrefab = Prefab("Tank Exploded", "Player");
         player.HealthBar = TestScene.Add<Image>("Damage Bar");
         player.HealthBar.fillAmount = 0;
         TestScene.Particles(tank);

@@ -195,7 +195,9 @@ public class TrafficCameraTests
     public void CollisionCameraPullsInWhenGeometryBlocksAndReturnsWhenClear()
     {
         TestScene.Open();
+        // The pivot stands inside the soldier's own capsule, which the line to the camera ignores.
         var pivot = new GameObject("Pivot");
+        pivot.AddComponent<CapsuleCollider>();
         var camera = TestScene.Child(pivot, "Camera", new Vector3(0f, 0f, -4f)).AddComponent<CameraCollision>();
         Host.Run(0.5f);
         Near(new Vector3(0f, 0f, -4f), camera.transform.localPosition);

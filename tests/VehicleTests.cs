@@ -54,7 +54,7 @@ public class VehicleTests
     }
 
     /// <summary>An enemy car respawned above a ground box at the start of a 16-unit route.</summary>
-    static T EnemyCar<T>(out GameController game) where T : MobileEnemyCarController
+    static T EnemyCar<T>(out GameController game) where T : MobileEnemyGroundVehicleController
     {
         TestScene.Open();
         game = TestScene.Game();
@@ -78,7 +78,7 @@ public class VehicleTests
     }
 
     /// <summary>An enemy plane respawned on its route near the player, dropping AirplaneBullets tagged "Helicopter Bullet".</summary>
-    static T Airplane<T>(int gameMode, params Vector3[] route) where T : MobileEnemyAirplaneController
+    static T Airplane<T>(int gameMode, params Vector3[] route) where T : MobileEnemyAircraftController
     {
         TestScene.Open();
         TestScene.Game(gameMode);
@@ -232,17 +232,19 @@ public class VehicleTests
     }
 
     [Fact]
-    public void HitAirplaneFallsSmokingAndNeverShoots()
+    public void HitAirplaneFallsSmokingOntoTheGroundAndNeverShoots()
     {
         var plane = Airplane<MobileEnemyAirplaneController>(3, V(0, 10, 0), V(0, 10, 200));
+        Solid("Ground", V(0, -10, 0), V(2000, 20, 2000));
         Host.Run(0.5f);
         Solid("RPG Bullet", plane.transform.position, Vector3.one);
         Host.Step(2);
         Assert.True(plane.damaged);
         Assert.Equal("Exploded", plane.tag);
-        Host.Run(3f);
+        // It falls onto the ground and stays on it.
+        Assert.True(Host.RunUntil(() => plane.transform.position.y < 0.6f, 10f));
+        for (int i = 0; i < 60; i++, Host.Step()) Assert.InRange(plane.transform.position.y, 0.3f, 3f);
         Assert.Empty(Bombs);
-        Assert.True(plane.transform.position.y < 0f);
         Assert.True(plane.damagedSmokeParticle.isPlaying);
         Assert.Empty(Host.Exceptions);
     }
@@ -472,6 +474,7 @@ public class VehicleTests
     {
         TestScene.Open();
         var car = TestScene.Add<OtherPlayerCarController>("Other Car", "Other Player");
+        car.gameObject.AddComponent<BoxCollider>();
         var engine = car.gameObject.AddComponent<OtherPlayerCarEngine>();
         var body = car.gameObject.AddComponent<Rigidbody>();
         body.useGravity = false;
@@ -482,7 +485,7 @@ public class VehicleTests
         engine.Wheels = new[] { TestScene.Child(car.gameObject, "Wheel Mesh").transform };
         engine.CarMoveSound = TestScene.Clip();
         engine.CarIdleSound = TestScene.Clip();
-        car.wayPointsGroup = Route(V(0, 0, 5), V(0, 0, 10));
+        car.wayPointsGroup = Route(V(0, 0, 5), V(3, 0, 10));
         var damage = car.gameObject.AddComponent<OtherPlayerCarDamage>();
         damage.CarExplodedPrefabe = Host.Prefab(new GameObject("Wreck")).transform;
         Host.Run(1f);
@@ -495,16 +498,20 @@ public class VehicleTests
         Assert.Equal(0f, engine.Accel);
         Assert.Equal(100f, wheel.brakeTorque);
         Assert.Equal(engine.CarIdleSound, sound.clip);
-        Assert.InRange(car.transform.position.z, 9f, 12f);
+        Vector3 end = car.transform.position;
+        Assert.True(Vector3.Distance(end, V(3, 0, 10)) < 2f, end.ToString());
+        float heading = car.transform.eulerAngles.y;
         engine.Steer = 0.01f;
         Host.Run(0.5f);
-        Assert.InRange(car.transform.eulerAngles.y, 20f, 30f);
+        Assert.InRange(car.transform.eulerAngles.y - heading, 20f, 30f);
 
-        damage.Explosion();
-        damage.Explosion();
-        Host.Step();
+        // Two shells in one frame leave one wreck in the car's place.
+        Solid("Tank Bullet", end, Vector3.one);
+        Solid("Tank Bullet", end, Vector3.one);
+        Host.Step(2);
         Assert.True(car == null);
         Assert.Equal(1, Count("Wreck(Clone)"));
+        Assert.True(Vector3.Distance(end, GameObject.Find("Wreck(Clone)").transform.position) < 1.5f);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop (part of the plain engine stand-in, see README.md):
-// Awake/Start, FixedUpdate with the physics step, Update, coroutines, LateUpdate, OnGUI, end of
-// frame, deferred Destroy, Instantiate and scene loads, all in the engine's order. Time and the
+// Awake/Start, FixedUpdate with the physics step, Update, coroutines, LateUpdate, OnGUI, deferred
+// Destroy, end of frame, Instantiate and scene loads, all in the engine's order. Time and the
 // coroutine yield types live here too.
 using System;
 using System.Collections;
@@ -249,13 +249,13 @@ namespace UnityEngine
             Call("LateUpdate");
             GUI.labels.Clear();
             Call("OnGUI");
-            RunCoroutines(true);
 
             foreach (var entry in destroyQueue.Where(d => d.time <= Time.time).ToList())
             {
                 destroyQueue.Remove(entry);
                 DestroyNow(entry.target);
             }
+            RunCoroutines(true);
             Input.EndFrame();
             inFrame = false;
 

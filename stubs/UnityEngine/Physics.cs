@@ -2,8 +2,9 @@
 // solver: bodies move by MovePosition or by velocity and gravity in the fixed step, forces change
 // velocity, wheel colliders keep their torques and push their body; sphere, box and capsule
 // colliders are checked for overlap after each fixed step and send OnTrigger/OnCollision
-// Enter/Stay/Exit; a body stops moving into what it collides with. Raycast, Linecast and OverlapSphere use the same shapes. Box rotation is
-// ignored in box-to-box overlaps (their world bounds are compared).
+// Enter/Stay/Exit; overlapping bodies are pushed apart the shortest way and stop moving into each
+// other. Raycast, Linecast and OverlapSphere use the same shapes. Box rotation is ignored in
+// box-to-box overlaps (their world bounds are compared).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -30,6 +31,8 @@ namespace UnityEngine
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
         internal Vector3? movePosition;
+        // Unity's defaults, which the project keeps.
+        const float maxAngularVelocity = 7f, angularDrag = 0.05f;
 
         public void MovePosition(Vector3 position) => movePosition = position;
 
@@ -55,11 +58,10 @@ namespace UnityEngine
         public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
             => AddForce(transform.TransformDirection(new Vector3(x, y, z)), mode);
 
-        /// <summary>Torque changes the angular velocity in degrees per second; inertia is taken as mass.</summary>
+        /// <summary>Torque changes the angular velocity in radians per second; inertia is taken as mass.</summary>
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic && (constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
-                angularVelocity += Change(torque, mode);
+            if (!isKinematic) angularVelocity += Change(torque, mode);
         }
 
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
@@ -70,7 +72,7 @@ namespace UnityEngine
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - transform.position, force) * Mathf.Rad2Deg, mode);
+            AddTorque(Vector3.Cross(position - transform.position, force), mode);
         }
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode = ForceMode.Force)
@@ -92,8 +94,12 @@ namespace UnityEngine
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
-            if (angularVelocity.sqrMagnitude > 0f && (constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
-                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt, angularVelocity) * transform.rotation;
+            // A frozen rotation axis (world x, y or z) neither keeps nor gains a turn.
+            for (int axis = 0; axis < 3; axis++)
+                if ((constraints & (RigidbodyConstraints)((int)RigidbodyConstraints.FreezeRotationX << axis)) != 0) angularVelocity[axis] = 0f;
+            angularVelocity = Vector3.ClampMagnitude(angularVelocity * Mathf.Clamp01(1f - angularDrag * dt), maxAngularVelocity);
+            if (angularVelocity.sqrMagnitude > 0f)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Mathf.Rad2Deg * dt, angularVelocity) * transform.rotation;
         }
 
         internal override void OnCloned() => movePosition = null;
@@ -110,6 +116,13 @@ namespace UnityEngine
         internal virtual Vector3 ClosestPoint(Vector3 point) => point;
 
         internal virtual Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.zero);
+
+        /// <summary>The way out of this shape at the given world point: from the nearest surface point
+        /// when outside, the shortest way out when inside.</summary>
+        internal virtual Vector3 Outward(Vector3 point) => (point - ClosestPoint(point)).normalized;
+
+        /// <summary>How far the shape reaches from its centre along a world direction.</summary>
+        internal virtual float Extent(Vector3 direction) => 0f;
     }
 
     public class SphereCollider : Collider
@@ -126,6 +139,10 @@ namespace UnityEngine
         }
 
         internal override Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2f);
+
+        internal override Vector3 Outward(Vector3 point) => (point - transform.TransformPoint(center)).normalized;
+
+        internal override float Extent(Vector3 direction) => WorldRadius;
     }
 
     public class BoxCollider : Collider
@@ -149,6 +166,36 @@ namespace UnityEngine
             Vector3 min = corners.Aggregate(Vector3.Min), max = corners.Aggregate(Vector3.Max);
             return new Bounds((min + max) * 0.5f, max - min);
         }
+
+        /// <summary>The world vector from the box's centre to the middle of its face on the local axis.</summary>
+        Vector3 HalfAxis(int axis)
+        {
+            Vector3 half = Vector3.zero;
+            half[axis] = size[axis] * 0.5f;
+            return transform.TransformPoint(center + half) - transform.TransformPoint(center);
+        }
+
+        internal override Vector3 Outward(Vector3 point)
+        {
+            if (ClosestPoint(point) != point) return base.Outward(point);
+            Vector3 offset = point - transform.TransformPoint(center), way = Vector3.up;
+            float nearest = Mathf.Infinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                Vector3 half = HalfAxis(axis);
+                float along = Vector3.Dot(offset, half.normalized);
+                float left = half.magnitude - Mathf.Abs(along);
+                if (left < nearest)
+                {
+                    nearest = left;
+                    way = half.normalized * (along < 0f ? -1f : 1f);
+                }
+            }
+            return way;
+        }
+
+        internal override float Extent(Vector3 direction)
+            => Mathf.Abs(Vector3.Dot(HalfAxis(0), direction)) + Mathf.Abs(Vector3.Dot(HalfAxis(1), direction)) + Mathf.Abs(Vector3.Dot(HalfAxis(2), direction));
     }
 
     public class CapsuleCollider : Collider
@@ -157,16 +204,31 @@ namespace UnityEngine
         public float height = 2f;
         public int direction = 1;
 
-        internal override Vector3 ClosestPoint(Vector3 point)
+        /// <summary>The world vector from the capsule's centre to the middle of its end cap.</summary>
+        Vector3 HalfSegment()
         {
             Vector3 axis = Vector3.zero;
             axis[direction] = Mathf.Max(0f, height * 0.5f - radius);
-            Vector3 a = transform.TransformPoint(center - axis), b = transform.TransformPoint(center + axis);
-            Vector3 ab = b - a;
+            return transform.TransformPoint(center + axis) - transform.TransformPoint(center);
+        }
+
+        /// <summary>The point of the capsule's axis segment nearest to the given point.</summary>
+        Vector3 OnAxis(Vector3 point)
+        {
+            Vector3 half = HalfSegment(), a = transform.TransformPoint(center) - half, ab = half * 2f;
             float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(point - a, ab) / ab.sqrMagnitude) : 0f;
-            Vector3 middle = a + ab * t, offset = point - middle;
+            return a + ab * t;
+        }
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 middle = OnAxis(point), offset = point - middle;
             return offset.magnitude <= radius ? point : middle + offset.normalized * radius;
         }
+
+        internal override Vector3 Outward(Vector3 point) => (point - OnAxis(point)).normalized;
+
+        internal override float Extent(Vector3 direction) => radius + Mathf.Abs(Vector3.Dot(HalfSegment(), direction));
 
         internal override Bounds WorldBounds()
         {
@@ -176,7 +238,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps its torques; motor torque pushes its body along its forward axis, brake torque holds it.</summary>
+    /// <summary>Keeps its torques; motor torque pushes its body along its forward axis, brake torque
+    /// holds it, and the wheel's grip takes away the body's sideways slide.</summary>
     public class WheelCollider : Collider
     {
         public float radius = 0.5f;
@@ -194,7 +257,8 @@ namespace UnityEngine
         {
             Rigidbody body = attachedRigidbody;
             if (body == null || body.isKinematic) return;
-            Vector3 forward = body.transform.forward;
+            Vector3 forward = body.transform.forward, side = body.transform.right;
+            body.velocity -= side * Vector3.Dot(body.velocity, side);
             float speed = Vector3.Dot(body.velocity, forward);
             if (brakeTorque > 0f) body.velocity -= forward * speed * Mathf.Clamp01(brakeTorque / body.mass * dt);
             body.velocity += forward * (motorTorque / radius / body.mass * dt);
@@ -286,13 +350,20 @@ namespace UnityEngine
             SendTo(b, "OnCollision" + phase, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
         }
 
-        /// <summary>The contact normal from other to body; a resting body stops moving into what it touches.</summary>
+        /// <summary>The contact normal from other to body. A dynamic body is pushed out of what it
+        /// overlaps along the normal (by its share of the two masses when the other is dynamic too)
+        /// and stops moving into it.</summary>
         static Vector3 Support(Collider body, Collider other)
         {
             Vector3 centre = body.WorldBounds().center;
-            Vector3 normal = (centre - other.ClosestPoint(centre)).normalized;
+            Vector3 normal = other.Outward(centre);
             Rigidbody rigidbody = body.attachedRigidbody;
             if (rigidbody == null || rigidbody.isKinematic) return normal;
+            float depth = Vector3.Dot(other.WorldBounds().center - centre, normal) + other.Extent(normal) + body.Extent(normal);
+            Rigidbody pusher = other.attachedRigidbody;
+            float share = pusher != null && !pusher.isKinematic ? pusher.mass / (pusher.mass + rigidbody.mass) : 1f;
+            // Pushed until they barely overlap, so that a resting contact stays a contact.
+            if (depth > 1e-3f) rigidbody.transform.position += normal * (depth - 1e-3f) * share;
             float into = Vector3.Dot(rigidbody.velocity, normal);
             if (into < 0f) rigidbody.velocity -= normal * into;
             return normal;
@@ -339,12 +410,14 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider collider in Colliders())
             {
-                // Marches along the ray by the distance to the shape until it touches.
+                // Marches along the ray by the distance to the shape until it touches; a shape the ray
+                // starts inside is not hit.
                 float travelled = 0f;
                 for (int i = 0; i < 64 && travelled <= best; i++)
                 {
                     Vector3 at = origin + step * travelled;
                     float gap = Vector3.Distance(collider.ClosestPoint(at), at);
+                    if (gap < 1e-3f && i == 0) break;
                     if (gap < 1e-3f)
                     {
                         best = travelled;
