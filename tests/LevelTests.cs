@@ -224,7 +224,7 @@ public class LevelTests
             helicopter.airplaneID = 1;
             helicopter.movementSpeed = 0;
             helicopter.damagable = true;
-            Damaged(helicopter);
+            DamageEffects(helicopter);
             enemy = helicopter;
         }
         else
@@ -241,7 +241,7 @@ public class LevelTests
         if (type == typeof(Level6AttackController))
             for (int i = 1; i <= 2; i++) Enemy<MobileEnemyCarController>(Vector3.left * 10f * i);
         plane = Enemy<MobileEnemyAirplaneController>(Vector3.up * 500f);
-        Damaged(plane);
+        DamageEffects(plane);
         mate = TestScene.Add<Animator>("Companion").gameObject.AddComponent<OtherPlayerController>();
         groups = waves.Select(at =>
         {
@@ -256,7 +256,7 @@ public class LevelTests
         return enemy;
     }
 
-    static void Damaged(MobileEnemyAircraftController aircraft)
+    static void DamageEffects(MobileEnemyAircraftController aircraft)
     {
         aircraft.airplaneMesh = aircraft.gameObject.AddComponent<MeshRenderer>();
         aircraft.damagedSmokeParticle = TestScene.Particles(aircraft.gameObject);
