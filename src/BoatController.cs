@@ -37,12 +37,12 @@ public class BoatController : MonoBehaviour
     {
         // Rotate Boat
         float Rotate = (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal") * 30) * Time.deltaTime;
-        // The names are swapped: y holds the z angle and z holds the y angle. The turn is added to
-        // roll, not heading.
+        // The names are swapped: y holds the z angle and z holds the y angle, the heading, which
+        // the turn is added to.
         float y = transform.eulerAngles.z;
         float x = transform.eulerAngles.x;
         float z = transform.eulerAngles.y;
-        Vector3 Angles = new Vector3(x, z, y + Rotate);
+        Vector3 Angles = new Vector3(x, z + Rotate, y);
         // Applied only above speed 10.
         if (GetComponent<Rigidbody>().velocity.magnitude > 10)
         {
@@ -62,12 +62,11 @@ public class BoatController : MonoBehaviour
         }
 
         // Boat Particle System
-        if ((BoatRigidBody.velocity.magnitude > 1) && (!WaterTrail.isPlaying))
+        if ((BoatRigidBody.velocity.magnitude > 5) && (!WaterTrail.isPlaying))
         {
             WaterTrail.Play();
         }
-        // The stop threshold is above the start threshold, so below 5 the trail is stopped even
-        // right after being started.
+        // The trail plays above speed 5 and stops below it.
         if ((BoatRigidBody.velocity.magnitude < 5) && (WaterTrail.isPlaying))
         {
             WaterTrail.Stop();

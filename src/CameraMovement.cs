@@ -34,9 +34,9 @@ public class CameraMovement : MonoBehaviour
         // Get Current Height
         float currentHeight = transform.position.y;
         // Damp the Angle
-        currentAngle = Mathf.LerpAngle(currentAngle, targetAngle, rotationDamping * Time.fixedDeltaTime);
+        currentAngle = Mathf.LerpAngle(currentAngle, targetAngle, rotationDamping * Time.deltaTime);
         // Damp the Height
-        currentHeight = Mathf.Lerp(currentHeight, targetHeight, HeightDamping * Time.fixedDeltaTime);
+        currentHeight = Mathf.Lerp(currentHeight, targetHeight, HeightDamping * Time.deltaTime);
         // Define New Position
         Vector3 newPosition = target.position;
         // Camera Height

@@ -43,10 +43,6 @@ public class CutSceneCameraController : MonoBehaviour
                 yield return new WaitForSeconds(uiFadeIn.FadeInDuration);
                 SceneManager.LoadScene(sceneToLoad);
             }
-            else
-            {
-                StartCoroutine(CameraController());
-            }
         }
 
     }

@@ -60,9 +60,11 @@ public class FighterAIManager : MonoBehaviour
 
     IEnumerator MoveFighter()
     {
-        // Resumes on a later frame, so the step uses that frame's deltaTime.
+        // Resumes on a later frame. Each physics step queued one move, so each move covers one
+        // physics step, and a fighter parked meanwhile stays parked.
         yield return new WaitForSeconds(0);
-        var step = speed * Time.deltaTime;
+        if (!FlyingState) yield break;
+        var step = speed * Time.fixedDeltaTime;
         Fighter.position = Vector3.MoveTowards(Fighter.position, Target.position, step);
         if (Fighter.position == Target.position)
         {

@@ -9,7 +9,7 @@ public class MobileEnemyBoatController : MonoBehaviour
     [Space(10)]
     private GameObject wayPointsGroup;
     private GameObject[] wayPoints;
-    public int boatID;
+    public int boatID = 1;
     private EnemyHealthController[] enemyHealthController;
     private EnemyWeaponsController[] enemyWeaponsController;
     private GameObject target;
@@ -88,10 +88,7 @@ public class MobileEnemyBoatController : MonoBehaviour
         {
             Idle();
         }
-        if (canMove)
-        {
-            Sound();
-        }
+        Sound();
     }
 
 void Sound()
@@ -178,8 +175,6 @@ void Sound()
         boatExplosionWaterEffect.Stop();
         rigidBody.useGravity = false;
         rigidBody.isKinematic = false;
-        // Forces the route tag to "Waypoint Group 1", whatever the inspector value was.
-        boatID = 1;
         wayPointsGroup = GameObject.FindGameObjectWithTag("Waypoint Group " + boatID.ToString());
         foreach (var boatMesh in boatMeshRenderers)
         {
@@ -232,7 +227,6 @@ void Sound()
             {
                 weaponController.TargetDetected = false;
             }
-            // Sound() runs only while canMove, so the engine is stopped here directly.
             audioSource.Stop();
             canMove = false;
             exploded = true;

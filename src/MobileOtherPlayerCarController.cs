@@ -46,7 +46,8 @@ public class MobileOtherPlayerCarController : MonoBehaviour {
 	private MeshRenderer[] carMeshRenderers; //All of car mesh renderers
 	public ParticleSystem carExplosionSmock; //The car smock after explosion
 	/// <summary>
-	/// Set by Explosion, so later calls add no further force and no second texture swap.
+	/// Set by Explosion, so later calls add no further force and no second texture swap, until
+	/// Repair clears it.
 	/// </summary>
 	private bool exploded; //Check if car is exploded or not
 
@@ -135,8 +136,8 @@ public class MobileOtherPlayerCarController : MonoBehaviour {
 			Move();
 		}
 
-		//If canMove is false, play the car idle sound
-		if (!canMove)
+		//If canMove is false, play the car idle sound, unless the car is exploded
+		if (!canMove && !exploded)
 		{
 			// Move can clear canMove at the last waypoint, so Idle already runs in that same step.
 			Idle();
@@ -293,6 +294,9 @@ public class MobileOtherPlayerCarController : MonoBehaviour {
 
 		//Set way ponint indeks back to 0
 		waypointInd = 0;
+
+		//The car can explode again
+		exploded = false;
 
 		//And can drive
 		canMove = true;

@@ -125,7 +125,7 @@ public class OtherPlayerCarController : MonoBehaviour {
 			Quaternion lookRotation = Quaternion.LookRotation (dirVectorRot);
 
 			//The car rotation to look toward the waypoint
-			transform.rotation = Quaternion.Slerp (transform.rotation, lookRotation, rotationSpeed * Time.fixedDeltaTime);
+			transform.rotation = Quaternion.Slerp (transform.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 			//Equation to allow car rotate towards the waypoint 
 		}
 

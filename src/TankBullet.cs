@@ -32,6 +32,7 @@ public class TankBullet : MonoBehaviour
         if(shooterName == "Player")
         {
             gameController.bulletShootFail = false;
+            StartCoroutine(BulletShootOnAir());
         }
 
         tankBulletSmoke.Play();
@@ -90,7 +91,8 @@ public class TankBullet : MonoBehaviour
     IEnumerator BulletShootOnAir()
     {
         yield return new WaitForSeconds(4);
-        gameController.bulletShootFail = true;
+        if (!collided)
+            gameController.bulletShootFail = true;
     }
 
 }

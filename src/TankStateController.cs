@@ -81,6 +81,12 @@ public class TankStateController : MonoBehaviour
         // Starts true so Repair does nothing until Explosion has run once.
         Teleport = true;
         Target = GameObject.FindGameObjectWithTag("Player");
+        // The chassis gets its own copy of the shared material, so damage shows on this tank only.
+        Material sharedChassisMaterial = TankChassisMaterial;
+        TankChassisMaterial = new Material(sharedChassisMaterial);
+        foreach (Renderer chassisRenderer in GetComponentsInChildren<Renderer>())
+            if (chassisRenderer.sharedMaterial == sharedChassisMaterial)
+                chassisRenderer.sharedMaterial = TankChassisMaterial;
         TankChassisMaterial.mainTexture = TankSafeTexture;
     }
 
@@ -254,8 +260,7 @@ public class TankStateController : MonoBehaviour
 
         TankPhysicControllerScript.Accel = 0;
         TankPhysicControllerScript.Steer = 0;
-        // Sets mainTexture on the shared material asset, so every tank using this material shows
-        // the change.
+        // Sets mainTexture on this tank's own copy of the material, made in Start.
         TankChassisMaterial.mainTexture = TankDamageTexture;
 
         DamageSmokeParticle.SetActive(true);

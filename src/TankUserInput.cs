@@ -144,8 +144,8 @@ public class TankUserInput : MonoBehaviour
         MovementHorizontalInput = Input.GetAxis("Horizontal");
         MovementVerticalInput = Input.GetAxis("Vertical");
 
-        // A click counts only while aiming, matching ShootButton.
-        if (Input.GetButtonDown("Fire1") && Aiming)
+        // A click counts only while aiming with the shoot button shown, matching ShootButton.
+        if (Input.GetButtonDown("Fire1") && Aiming && shootButton.activeSelf)
             Shooting = true;
     }
 

@@ -196,7 +196,7 @@ public class WeaponsController : MonoBehaviour {
     /// </summary>
     IEnumerator WaitForShootingFinish()
     {
-        yield return new WaitForSeconds(Anim.GetCurrentAnimatorClipInfo(0).Length);
+        yield return new WaitForSeconds(Anim.GetCurrentAnimatorStateInfo(0).length);
         BazookaShoot = false;
         Anim.SetBool("BazookaIsShooting", false);
         RPGMesh.SetActive(true);
@@ -209,7 +209,7 @@ public class WeaponsController : MonoBehaviour {
 
     IEnumerator WaitForReloadingFinish()
     {
-        yield return new WaitForSeconds(Anim.GetCurrentAnimatorClipInfo(0).Length + ExtraReloadTime);
+        yield return new WaitForSeconds(Anim.GetCurrentAnimatorStateInfo(0).length + ExtraReloadTime);
         UserInputScript.Reloading = false;
     }
 }

@@ -14,6 +14,7 @@ public class PlayerTests
         var weapons = input.GetComponent<WeaponsController>();
         Host.Step();
         Assert.Equal("3", TestScene.Message("RPG Bullet Number Text"));
+        Host.SetStateLength(input.GetComponent<Animator>(), 2f);
 
         input.ShootButton();
         Assert.False(input.Shooting);
@@ -39,11 +40,11 @@ public class PlayerTests
         Assert.False(input.Shooting);
         Assert.NotEqual(new Vector3(0, 2, 0), camera.transform.position);
 
-        Host.Run(0.85f);
+        Host.Run(1.85f);
         Assert.False(weapons.RPGMesh.activeSelf);
         Host.Run(0.2f);
         Assert.True(weapons.RPGMesh.activeSelf);
-        Host.Run(1.4f);
+        Host.Run(2.4f);
         Assert.True(input.Reloading);
         Host.Run(0.3f);
         Assert.False(input.Reloading);

@@ -208,6 +208,11 @@ public class TankTests
         Assert.True(Host.RunUntil(() => first.GetComponent<TankPhysicController>().Accel == 0f, 30f));
         Assert.True(Vector3.Distance(first.transform.position, new Vector3(40, 0, 40)) < 12f);
         Assert.Equal(2, Enemies().Length);
+
+        // A hit shows on the hit tank's chassis only.
+        Hit(second, "RPG");
+        Assert.Same(second.TankDamageTexture, second.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
+        Assert.Same(first.TankSafeTexture, first.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -447,6 +452,7 @@ public class TankTests
         state.DamageSmokeParticle = TestScene.Child(tank, "Smoke");
         state.DamageSmokeParticle.SetActive(false);
         state.TankChassisMaterial = new Material(Shader.Find("Standard"));
+        tank.AddComponent<MeshRenderer>().sharedMaterial = state.TankChassisMaterial;
         tank.AddComponent<TankHealthController>().MaximumHealth = 2;
         GameObject canvas = TestScene.Child(tank, "Tank Canvas", new Vector3(0, 3, 0));
         canvas.AddComponent<TankHealthFaceCamera>();

@@ -151,7 +151,7 @@ public class TrafficCameraTests
         Vector3 start = fighter.position;
         Assert.InRange(start.z - spawn.z, -10f, 10f);
         Host.Run(1f);
-        Assert.InRange(Vector3.Distance(start, fighter.position), 12f, 20f);
+        Assert.InRange(Vector3.Distance(start, fighter.position), 19f, 20f);
         vehicle.transform.position = new Vector3(0f, 0f, -50f);
         Host.Step(2);
         Vector3 stopped = fighter.position;
@@ -181,7 +181,7 @@ public class TrafficCameraTests
         target.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         var follow = TestScene.Add<CameraMovement>("Camera");
         follow.target = target.transform;
-        follow.rotationDamping = follow.HeightDamping = 50f;
+        follow.rotationDamping = follow.HeightDamping = 100f;
         Host.Step();
         Near(new Vector3(-4f, 1.5f, 0f), follow.transform.position);
         Near((target.transform.position - follow.transform.position).normalized, follow.transform.forward);

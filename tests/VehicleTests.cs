@@ -170,8 +170,9 @@ public class VehicleTests
     {
         TestScene.Open();
         GameController game = TestScene.Game();
-        Route(V(0, 0, 0), V(0, 0, 10), V(10, 0, 10));
+        Route(V(0, 0, 0), V(0, 0, 10), V(10, 0, 10)).tag = "Waypoint Group 2";
         var boat = TestScene.Add<MobileEnemyBoatController>("Enemy Boat", "Enemy");
+        boat.boatID = 2;
         var engine = boat.gameObject.AddComponent<AudioSource>();
         TestScene.Body<BoxCollider>(boat.gameObject);
         boat.BoatWaterTrail = TestScene.Particles(boat.gameObject);
@@ -349,6 +350,8 @@ public class VehicleTests
         Assert.Equal(Vector3.zero, car.transform.position);
         Assert.False(car.carExplosionSmock.isPlaying);
         Assert.Null(car.GetComponent<MeshRenderer>().material.mainTexture);
+        car.Explosion();
+        Assert.True(car.carExplosionSmock.isPlaying);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -531,13 +534,14 @@ public class VehicleTests
         Host.SetAxis("Vertical", 1);
         Assert.True(Host.RunUntil(() => body.velocity.z > 3f, 1f));
         Assert.False(trail.isPlaying);
-        Assert.True(Host.RunUntil(() => body.velocity.z > 8f, 1f));
+        Assert.True(Host.RunUntil(() => body.velocity.z > 11f, 1f));
         Host.SetAxis("Vertical", 0);
         Host.SetAxis("Horizontal", 1);
         Host.Step(3);
         Assert.True(trail.isPlaying);
         Assert.Equal(body.velocity.magnitude / 10f, sound.pitch, 3);
         Assert.True(body.transform.position.z > 0f && body.angularVelocity.y > 0f);
+        Assert.Equal(0f, Mathf.DeltaAngle(0f, body.transform.eulerAngles.z), 3);
         Assert.Equal(1f, hull.GetFloat("Boat Object Steer"));
         Assert.Equal(1f, driver.GetFloat("Boat Driver Steer"));
         Assert.Empty(Host.Exceptions);

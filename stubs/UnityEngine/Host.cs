@@ -1,6 +1,7 @@
 // The host side of the engine stand-in (see README.md): what the Unity editor or player does and
 // the scripts have no name for. It registers and loads scenes, keeps prefabs out of the scene,
-// steps frames, sets the input, platform and screen, and reports what the scripts drew or threw.
+// steps frames, sets the input, platform, screen and animator state lengths, and reports what the
+// scripts drew or threw.
 using System;
 using System.Collections.Generic;
 
@@ -59,6 +60,9 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform Platform { set => Application.platform = value; }
+
+        /// <summary>Sets how long the animator's current state lasts, as its controller would.</summary>
+        public static void SetStateLength(Animator animator, float seconds) => animator.stateLength = seconds;
 
         public static void SetAxis(string name, float value) => Input.axes[name] = value;
 

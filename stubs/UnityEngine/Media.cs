@@ -1,8 +1,8 @@
 // Stand-in for Unity's audio, animation, effects and rendering (part of the plain engine stand-in,
 // see README.md): an AudioSource plays its clip for the clip's length; an Animator keeps its
-// parameters; a ParticleSystem plays and stops; Renderer.material is the renderer's own Material;
-// Camera.main and the viewport projection; GUI.Label keeps what was drawn; JsonUtility hands on to
-// System.Text.Json. Nothing is drawn or heard.
+// parameters and its state's length; a ParticleSystem plays and stops; Renderer.material is the
+// renderer's own copy of its sharedMaterial; Camera.main and the viewport projection; GUI.Label
+// keeps what was drawn; JsonUtility hands on to System.Text.Json. Nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,15 +38,16 @@ namespace UnityEngine
         public void Stop() => playedAt = -1f;
     }
 
-    public struct AnimatorClipInfo
+    public struct AnimatorStateInfo
     {
-        public float weight;
+        public float length;
     }
 
     public class Animator : Behaviour
     {
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        internal float stateLength;
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object value) && (bool)value;
@@ -57,8 +58,8 @@ namespace UnityEngine
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out float weight) ? weight : layerIndex == 0 ? 1f : 0f;
 
-        /// <summary>One clip plays in the current state of each layer.</summary>
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { weight = 1f } };
+        /// <summary>Every layer's current state lasts the seconds the host set, none by default.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = stateLength };
 
         internal override void OnCloned()
         {
@@ -104,16 +105,29 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        Material instance;
+        Material shared;
+        bool own;
 
-        /// <summary>The renderer's own material, made on first use; a copy made by Instantiate gets its own.</summary>
-        public Material material
+        /// <summary>The material as set, which copies made by Instantiate share.</summary>
+        public Material sharedMaterial
         {
-            get => instance ??= new Material(Shader.Find("Standard"));
-            set => instance = value;
+            get => shared;
+            set { shared = value; own = false; }
         }
 
-        internal override void OnCloned() => instance = instance == null ? null : new Material(instance);
+        /// <summary>The renderer's own material: on first use, a copy of the shared one (or a new one).</summary>
+        public Material material
+        {
+            get
+            {
+                if (!own) shared = shared == null ? new Material(Shader.Find("Standard")) : new Material(shared);
+                own = true;
+                return shared;
+            }
+            set { shared = value; own = true; }
+        }
+
+        internal override void OnCloned() => own = false;
     }
 
     public class MeshRenderer : Renderer { }
