@@ -37,12 +37,11 @@ public class BoatController : MonoBehaviour
     {
         // Rotate Boat
         float Rotate = (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal") * 30) * Time.deltaTime;
-        // The names are swapped: y holds the z angle and z holds the y angle, the heading, which
-        // the turn is added to.
-        float y = transform.eulerAngles.z;
+        // The turn is added to the heading, the y angle.
+        float z = transform.eulerAngles.z;
         float x = transform.eulerAngles.x;
-        float z = transform.eulerAngles.y;
-        Vector3 Angles = new Vector3(x, z + Rotate, y);
+        float y = transform.eulerAngles.y;
+        Vector3 Angles = new Vector3(x, y + Rotate, z);
         // Applied only above speed 10.
         if (GetComponent<Rigidbody>().velocity.magnitude > 10)
         {

@@ -112,10 +112,10 @@ public class CarSimpleAIManager : MonoBehaviour {
             Car.GetComponent<BoxCollider>().isTrigger = true;
 
             //Ini bikin posisi putaran Y posisi spawn menyesuaikan posisi Y Car agar sama, supaya sumbu mobil driving sama
-            Vector3 carY = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, Car.eulerAngles.z);
+            Vector3 Angles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, Car.eulerAngles.z);
 
             //Pindahkan posisi Y spawn ke posisi Y mobil
-            Car.transform.rotation = Quaternion.Euler(carY);
+            Car.transform.rotation = Quaternion.Euler(Angles);
 
             //Mobil berpindah ke posisi spawn
             Car.transform.position = new Vector3(SpawnPos.position.x, SpawnPos.position.y, SpawnPos.position.z + RandSpawnPos);

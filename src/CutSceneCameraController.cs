@@ -20,9 +20,9 @@ public class CutSceneCameraController : MonoBehaviour
     }
     void Start()
     {
-        foreach (GameObject a in cameras)
+        foreach (GameObject cameraObject in cameras)
         {
-            a.SetActive(false);
+            cameraObject.SetActive(false);
             cameras[0].SetActive(true);
         }
         StartCoroutine(CameraController());

@@ -21,10 +21,10 @@ public class EndSceneCam2Controller : MonoBehaviour
     IEnumerator ActiveTargets()
     {
         yield return new WaitForSeconds(20);
-        foreach (GameObject F in Targets)
+        foreach (GameObject target in Targets)
         {
             // Each Targets entry needs a TankSimpleAI component.
-            F.GetComponent<TankSimpleAI>().DrivingState = true;
+            target.GetComponent<TankSimpleAI>().DrivingState = true;
         }
         yield return null;
     }

@@ -59,10 +59,10 @@ public class EnemyCarEngine : MonoBehaviour
 		if (!GetComponent<AudioSource>().isPlaying)
 			GetComponent<AudioSource>().Play();
 		// Set Brake and motor torque for all collider to make vehicle stop        
-		foreach(WheelCollider Kurbel in WheelColliders){
-			Kurbel.brakeTorque = MaxBrake;
+		foreach(WheelCollider wheelCollider in WheelColliders){
+			wheelCollider.brakeTorque = MaxBrake;
 			// Accel is 0 on this path, so the motor torque is cleared while braking.
-			Kurbel.motorTorque = Accel;
+			wheelCollider.motorTorque = Accel;
 		}
 	}
 	
@@ -79,11 +79,11 @@ public class EnemyCarEngine : MonoBehaviour
 		if (!GetComponent<AudioSource>().isPlaying)
 			GetComponent<AudioSource>().Play();
 		
-		foreach(WheelCollider Kurbel in WheelColliders){
+		foreach(WheelCollider wheelCollider in WheelColliders){
 			// Zero Brake and set Motor accordingly
-			Kurbel.brakeTorque = 0;
+			wheelCollider.brakeTorque = 0;
 			// Max Torce
-			Kurbel.motorTorque = MaxSpeed * Accel;
+			wheelCollider.motorTorque = MaxSpeed * Accel;
 		}
 	}
 	

@@ -27,9 +27,9 @@ public class Level8AttackController : MonoBehaviour
 	
 	void Start ()
 	{
-		foreach(GameObject A in WaypointGroups)
+		foreach(GameObject Group in WaypointGroups)
         {
-            A.SetActive(false);
+            Group.SetActive(false);
         }
 	}
 

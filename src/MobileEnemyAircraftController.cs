@@ -231,9 +231,9 @@ public class MobileEnemyAircraftController : MonoBehaviour
     {
         Vector3 currentPosition = transform.position;
         // Waypoint position flattened to the plane's height, so only horizontal distance counts.
-        Vector3 speed = wayPoints[waypointInd].transform.position;
-        speed.y = currentPosition.y;
-        Vector3 direction = speed - currentPosition;
+        Vector3 targetPosition = wayPoints[waypointInd].transform.position;
+        targetPosition.y = currentPosition.y;
+        Vector3 direction = targetPosition - currentPosition;
         direction.y = 0;
         // Speed scales with facing. At 90 degrees off it is zero, and facing away makes it
         // negative, so the plane moves backwards.

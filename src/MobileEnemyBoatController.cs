@@ -114,19 +114,19 @@ void Sound()
     {
         if (!canMove) return;
 
-        Vector3 heliPos = transform.position;
+        Vector3 boatPos = transform.position;
         Vector3 nextWP = wayPoints[waypointInd].transform.position;
         // Heights are flattened so a waypoint above or below the boat does not affect distance or
         // heading.
-        nextWP.y = heliPos.y;                                                      // keep on the same level
-        Vector3 directionToTarget = (nextWP - heliPos);
+        nextWP.y = boatPos.y;                                                      // keep on the same level
+        Vector3 directionToTarget = (nextWP - boatPos);
         directionToTarget.y = 0;
         // Dot of two unit vectors is the cosine of the heading error. Facing the waypoint gives
         // full speed, 60° off gives half (moveSpeed 20 -> 10), 90° gives 0, and behind gives a
         // negative speed that backs the boat up.
-        float angle = Vector3.Dot(directionToTarget.normalized, transform.forward);
+        float dot = Vector3.Dot(directionToTarget.normalized, transform.forward);
 
-        float speed = moveSpeed * angle;
+        float speed = moveSpeed * dot;
 
         // Within reach, the index advances and steering is skipped for this step.
         if (directionToTarget.magnitude < minDistance)

@@ -189,16 +189,16 @@ public class MobileOtherPlayerCarController : MonoBehaviour {
 		}
 
 		//Get the current car position
-		Vector3 dir = transform.position;
+		Vector3 carPosition = transform.position;
 
 		//Get the waypoint position
-		Vector3 pos = wayPoints[waypointInd].transform.position;
+		Vector3 wayPointPosition = wayPoints[waypointInd].transform.position;
 
 		//The waypoint will always have same y axis with the car
-		pos.y = dir.y;
+		wayPointPosition.y = carPosition.y;
 
 		//The direction vector toward the waypoint position.
-		Vector3 dirVector = pos - dir;
+		Vector3 dirVector = wayPointPosition - carPosition;
 		// Height is dropped, so arrival and the speed below depend only on the horizontal offset.
 		// Speed is moveSpeed times the cosine of the heading error: 60 degrees off gives 5 from
 		// 10, 90 degrees gives 0, and a waypoint behind gives a negative speed.

@@ -93,16 +93,16 @@ public class OtherPlayerCarController : MonoBehaviour {
 		GetComponent<OtherPlayerCarEngine> ().Accel = 1;
 
 		//Get the current car position
-		Vector3 dir = transform.position;
+		Vector3 carPosition = transform.position;
 
 		//Get the waypoint position
-		Vector3 pos = wayPoints[waypointInd].transform.position;
+		Vector3 wayPointPosition = wayPoints[waypointInd].transform.position;
 
 		//The waypoint will always have same y axis with the car
-		pos.y = dir.y;
+		wayPointPosition.y = carPosition.y;
 
 		//The direction vector toward the waypoint position.
-		Vector3 dirVector = pos - dir;
+		Vector3 dirVector = wayPointPosition - carPosition;
 		// Height is ignored, so a waypoint above or below the car still counts as reached within
 		// minDistance.
 		dirVector.y = 0;

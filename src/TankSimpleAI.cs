@@ -58,10 +58,10 @@ public class TankSimpleAI : MonoBehaviour
 
         // Rotation update
         var relative = WayPoints[WaypointInd].transform.position - transform.position;
-        var cubeRotation = Quaternion.LookRotation(relative);
+        var rotation = Quaternion.LookRotation(relative);
         // Turns a RotationSpeed × deltaTime fraction of the way each frame, about 0.033 at 60 fps
         // with the default 2.
-        transform.rotation = Quaternion.Slerp(transform.rotation, cubeRotation, RotationSpeed * Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, RotationSpeed * Time.deltaTime);
 
     }
 }

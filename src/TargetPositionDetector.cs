@@ -103,36 +103,36 @@ public class TargetPositionDetector : MonoBehaviour
         var arrow = this.arrow.GetComponent<RectTransform>();
         var hWidth = arrow.sizeDelta.x / 2;
         var hHeight = arrow.sizeDelta.y / 2;
-        var hWin = Screen.width / 2f;
-        var hhi = Screen.height / 2f;
+        var hScreenWidth = Screen.width / 2f;
+        var hScreenHeight = Screen.height / 2f;
 
         var x = 0f;
         var y = 0f;
 
         if (angle < -45)
         {
-            x = -hWin + hWidth;
+            x = -hScreenWidth + hWidth;
             // Example: -90 gives norm 0.5, so the arrow sits halfway down the left edge. Lerp
             // clamps t to 0..1, so angles past ±135 pin it to a bottom corner.
             var norm = (angle + 45) / -90;
-            y = Mathf.Lerp(hhi, -hhi, norm);
+            y = Mathf.Lerp(hScreenHeight, -hScreenHeight, norm);
             var diff = Mathf.Lerp(-hHeight, hHeight, norm);
             // The half-size offset keeps the whole arrow inside the screen at both ends.
             y += diff;
         }
         else if (angle < 45)
         {
-            y = hhi - hHeight;
+            y = hScreenHeight - hHeight;
             var norm = (angle + 45) / 90;
-            x = Mathf.Lerp(-hWin, hWin, norm);
+            x = Mathf.Lerp(-hScreenWidth, hScreenWidth, norm);
             var diff = Mathf.Lerp(hWidth, -hWidth, norm);
             x += diff;
         }
         else
         {
-            x = hWin - hWidth;
+            x = hScreenWidth - hWidth;
             var norm = (angle - 45) / 90;
-            y = Mathf.Lerp(hhi, -hhi, norm);
+            y = Mathf.Lerp(hScreenHeight, -hScreenHeight, norm);
             var diff = Mathf.Lerp(-hHeight, hHeight, norm);
             y += diff;
         }
