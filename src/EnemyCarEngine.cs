@@ -32,9 +32,9 @@ public class EnemyCarEngine : MonoBehaviour
 		// If this vehicle has accelerate then it should be at moving state
 		if(Accel != 0)
 			Moving();
-		// If this vehicle not accelerate then player should be in breaking state
+		// If this vehicle not accelerate then player should be in braking state
 		if(Accel == 0) 
-			Breaking();
+			Braking();
 		// If there has some steering 
 		if(Steer != 0) 
 			Turning ();
@@ -54,7 +54,7 @@ public class EnemyCarEngine : MonoBehaviour
 		}
 	}
 	
-	void Breaking () { 
+	void Braking () { 
 		GetComponent<AudioSource> ().clip = CarIdleSound;
 		if (!GetComponent<AudioSource>().isPlaying)
 			GetComponent<AudioSource>().Play();

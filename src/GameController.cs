@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
     public bool gameWin = false;
     public int gameOverIndex = 0;
     public int gameMessageIndex = 0;
-    private Text massageText;
+    private Text messageText;
     public string levelName;
     private float delayTime = 20f;
 
@@ -66,7 +66,7 @@ public class GameController : MonoBehaviour
         resumeButton = GameObject.Find("Resume Button");
         verticalLayoutGroup = pauseMenu.GetComponent<VerticalLayoutGroup>();
         // The scene object is named "Massage Text" and must keep that exact name.
-        massageText = GameObject.Find("Massage Text").GetComponent<Text>();
+        messageText = GameObject.Find("Massage Text").GetComponent<Text>();
         cameraMain = GameObject.FindGameObjectWithTag("MainCamera");
     }
 
@@ -79,9 +79,9 @@ public class GameController : MonoBehaviour
         // The star and win tables below match scene names exactly, "Level 01" to "Level 08"; any
         // other name changes no stars.
         levelName = SceneManager.GetActiveScene().name;
-        massageText.fontSize = 45;
-        massageText.color = new Color32(220, 255, 0, 255);
-        massageText.enabled = false;
+        messageText.fontSize = 45;
+        messageText.color = new Color32(220, 255, 0, 255);
+        messageText.enabled = false;
 
         // SoundClips needs at least three entries: 0 background, 1 game over, 2 win.
         audioSource.clip = SoundClips[0];
@@ -110,7 +110,7 @@ public class GameController : MonoBehaviour
             }
             if (gameOverIndex == 3)
             {
-                EnemyEscap();
+                EnemyEscape();
                 SlowMotion();
             }
             if (gameOverIndex == 4)
@@ -166,8 +166,8 @@ public class GameController : MonoBehaviour
         if (Time.timeScale < 0.1f)
         {
             Time.timeScale = 0f;
-            massageText.text = string.Empty;
-            massageText.enabled = false;
+            messageText.text = string.Empty;
+            messageText.enabled = false;
 
             pauseMenu.SetActive(true);
             // Resume is hidden because the lost level cannot go on; only the other menu buttons
@@ -240,20 +240,20 @@ public class GameController : MonoBehaviour
 
     private void HitByEnemy()
     {
-        massageText.enabled = true;
-        massageText.text = "...SwHki#·Hjo¶#½Hn#RjI¿{";
+        messageText.enabled = true;
+        messageText.text = "...SwHki#·Hjo¶#½Hn#RjI¿{";
     }
 
     private void OtherPlayerKilled()
     {
-        massageText.enabled = true;
-        massageText.text = "...kºI¶#³IµU#Iº#SÄn¼¶I¶#.kÃwn#RjI¿{#¾M#·IT¶poµÀ";
+        messageText.enabled = true;
+        messageText.text = "...kºI¶#³IµU#Iº#SÄn¼¶I¶#.kÃwn#RjI¿{#¾M#·IT¶poµÀ";
     }
 
-    private void EnemyEscap()
+    private void EnemyEscape()
     {
-        massageText.enabled = true;
-        massageText.text = "...jo¨#n¼L–#oL•¶#pH#¸µ{j";
+        messageText.enabled = true;
+        messageText.text = "...jo¨#n¼L–#oL•¶#pH#¸µ{j";
     }
 
     public void FarFromPlayer()
@@ -263,34 +263,34 @@ public class GameController : MonoBehaviour
         if (gameOver) { return; }
         // 1 while the far-away message is shown, 0 after CloseToPlayer.
         gameMessageIndex = 1;
-        massageText.enabled = true;
-        massageText.text = "...kÄjo¬oM#oT•Äow#!#kÄk{#n»j#j¼i#³poµÀ#pH";
+        messageText.enabled = true;
+        messageText.text = "...kÄjo¬oM#oT•Äow#!#kÄk{#n»j#j¼i#³poµÀ#pH";
     }
 
     public void CloseToPlayer()
     {
         if (gameOver) { return; }
         gameMessageIndex = 0;
-        massageText.enabled = false;
-        massageText.text = string.Empty;
+        messageText.enabled = false;
+        messageText.text = string.Empty;
     }
 
     private void SoFarFromPlayer()
     {
-        massageText.enabled = true;
-        massageText.text = "...kºI¶#³IµUIº#SÄn¼¶I¶#!kÄk{n»j#ke#pH#yÃM#j¼i#³poµÀ#pH";      
+        messageText.enabled = true;
+        messageText.text = "...kºI¶#³IµUIº#SÄn¼¶I¶#!kÄk{n»j#ke#pH#yÃM#j¼i#³poµÀ#pH";      
     }
 
     private void BulletFinished()
     {
-        massageText.enabled = true;
-        massageText.text = "...#kÃwn#³IµUH#¾M#RIµ¿¶";
+        messageText.enabled = true;
+        messageText.text = "...#kÃwn#³IµUH#¾M#RIµ¿¶";
     }
 
     private void ExitPath()
     {
-        massageText.enabled = true;
-        massageText.text = "...kÄk{#ZnIi#Â±‚H#½jI]#pH";
+        messageText.enabled = true;
+        messageText.text = "...kÄk{#ZnIi#Â±‚H#½jI]#pH";
     }
 
 

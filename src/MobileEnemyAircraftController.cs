@@ -238,7 +238,7 @@ public class MobileEnemyAircraftController : MonoBehaviour
         // Speed scales with facing. At 90 degrees off it is zero, and facing away makes it
         // negative, so the plane moves backwards.
         float dot = Vector3.Dot(direction.normalized, gameObject.transform.forward);
-        float realativeMovmentSpeed = movementSpeed * dot;
+        float relativeMovementSpeed = movementSpeed * dot;
 
         // Rotation is skipped on the step that advances to the next waypoint.
         if (direction.magnitude < minDistance)
@@ -248,8 +248,8 @@ public class MobileEnemyAircraftController : MonoBehaviour
         else
         {
             Vector3 wayPointDirection = wayPoints[waypointInd].transform.position - transform.position;
-            Quaternion targetRotiation = Quaternion.LookRotation(wayPointDirection);
-            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotiation, rotationSpeed * Time.fixedDeltaTime);
+            Quaternion targetRotation = Quaternion.LookRotation(wayPointDirection);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, rotationSpeed * Time.fixedDeltaTime);
         }
 
         // The route loops back to waypoint 0. Game over with index 3 is raised only once, on the
@@ -265,7 +265,7 @@ public class MobileEnemyAircraftController : MonoBehaviour
             }
         }
 
-        rigidBody.MovePosition(transform.position + transform.forward * realativeMovmentSpeed * Time.fixedDeltaTime);
+        rigidBody.MovePosition(transform.position + transform.forward * relativeMovementSpeed * Time.fixedDeltaTime);
     }
 
     void Shoot()

@@ -162,9 +162,9 @@ void Sound()
     public void ReSpawn()
     {
         gameObject.tag = "Enemy";
-        foreach (var helathController in enemyHealthController)
+        foreach (var healthController in enemyHealthController)
         {
-            helathController.Alive();
+            healthController.Alive();
         }
         foreach (var weaponController in enemyWeaponsController)
         {
@@ -219,9 +219,9 @@ void Sound()
             rigidBody.AddForce(explosionDirection * explosionForce, ForceMode.Impulse);
             // Acceleration mode ignores mass, while the push above is an impulse scaled by mass.
             rigidBody.AddTorque(explosionDirection * explosionTorque, ForceMode.Acceleration);
-            foreach (var helathController in enemyHealthController)
+            foreach (var healthController in enemyHealthController)
             {
-                helathController.Death();
+                healthController.Death();
             }
             foreach (var weaponController in enemyWeaponsController)
             {

@@ -31,13 +31,13 @@ public class OtherPlayerCarEngine : MonoBehaviour {
 
 	void FixedUpdate () {
 
-		// The Accel tests are exclusive, so exactly one of Moving or Breaking runs each step.
+		// The Accel tests are exclusive, so exactly one of Moving or Braking runs each step.
 		if (Accel != 0) {
 			Moving();
 		}
 
 		if (Accel == 0) {
-			Breaking();
+			Braking();
 		}
 
 		if (Steer != 0) {
@@ -65,7 +65,7 @@ public class OtherPlayerCarEngine : MonoBehaviour {
 
 	}//Fungsi ini bertujuan untuk melakukan rotasi mesh pada wheel sesuai dengan rotasi collider nya
 
-	void Breaking(){
+	void Braking(){
 
 		foreach (WheelCollider collider in WheelColliders) {
 			collider.brakeTorque = MaxBrake;

@@ -19,7 +19,7 @@ public class TankPhysicController : MonoBehaviour
     public Transform Barrel;
     public Renderer LeftTrack;
     public Renderer RightTrack;
-    private Rigidbody rgidBody;
+    private Rigidbody rigidBody;
     private float WheelRotateSpeed;
 
     // input value from controller
@@ -39,9 +39,9 @@ public class TankPhysicController : MonoBehaviour
     private Vector3 TurretAngle;
     private Vector3 BarrelAngle;
     private float TurretRotateSpeed = 50;
-    private float TurretRotateAngel = 160;
+    private float TurretRotateAngle = 160;
     private float BarrelRotateSpeed = 50;
-    private float BarrelRotateAngel = 10;
+    private float BarrelRotateAngle = 10;
     #endregion
 
     // sound of moving & idle tank
@@ -57,7 +57,7 @@ public class TankPhysicController : MonoBehaviour
     void Start()
     {
         audioSource = GetComponent<AudioSource>();
-        rgidBody = GetComponent<Rigidbody>();
+        rigidBody = GetComponent<Rigidbody>();
         TurretAngle = Turret.transform.localEulerAngles;
         BarrelAngle = Barrel.transform.localEulerAngles;
         // Degrees per physics step for the torque wheel meshes. MaxSpeed 25 gives 2.5 at full
@@ -96,7 +96,7 @@ public class TankPhysicController : MonoBehaviour
         }
         if (Accel == 0)
         {
-            Breaking();
+            Braking();
         }
         if (Steer != 0)
         {
@@ -155,7 +155,7 @@ public class TankPhysicController : MonoBehaviour
         }
     }
 
-    void Breaking()
+    void Braking()
     {
         foreach (WheelCollider wheelColl in LeftWheelColliders)
         {
@@ -177,7 +177,7 @@ public class TankPhysicController : MonoBehaviour
     {
         // Presses the tank down along its own down axis with a force equal to its speed. For
         // example, 10 units/s adds a force of 10.
-        rgidBody.AddForce(-transform.up * rgidBody.velocity.magnitude);
+        rigidBody.AddForce(-transform.up * rigidBody.velocity.magnitude);
         foreach (WheelCollider wheelColl in LeftWheelColliders)
         {
             wheelColl.brakeTorque = 0;
@@ -207,12 +207,12 @@ public class TankPhysicController : MonoBehaviour
     {
         // Torque is negated when not moving forward, standstill included, so steering reverses
         // when backing up.
-        if(transform.InverseTransformDirection(rgidBody.velocity).z > 0)
+        if(transform.InverseTransformDirection(rigidBody.velocity).z > 0)
         {
-            rgidBody.AddTorque(0, Steer * MaxSteerPower, 0);
+            rigidBody.AddTorque(0, Steer * MaxSteerPower, 0);
         } else
         {
-            rgidBody.AddTorque(0, Steer * MaxSteerPower * -1, 0);
+            rigidBody.AddTorque(0, Steer * MaxSteerPower * -1, 0);
         }
     }
 
@@ -220,14 +220,14 @@ public class TankPhysicController : MonoBehaviour
     {
         // Yaw accumulates in a stored angle clamped to ±160°. It is not read back from the
         // transform, where it would wrap to 0–360.
-        TurretAngle.y = Mathf.Clamp(TurretAngle.y + (TurretDirection * Time.deltaTime * TurretRotateSpeed), -TurretRotateAngel, TurretRotateAngel);
+        TurretAngle.y = Mathf.Clamp(TurretAngle.y + (TurretDirection * Time.deltaTime * TurretRotateSpeed), -TurretRotateAngle, TurretRotateAngle);
         Turret.transform.localEulerAngles = TurretAngle;
     }
     void BarrelMove()
     {
         // Pitch is clamped to ±10°. Input is negated because negative local x tilts the barrel
         // upward.
-        BarrelAngle.x = Mathf.Clamp(BarrelAngle.x + (BarrelDirection * Time.deltaTime * BarrelRotateSpeed * -1), -BarrelRotateAngel, BarrelRotateAngel);
+        BarrelAngle.x = Mathf.Clamp(BarrelAngle.x + (BarrelDirection * Time.deltaTime * BarrelRotateSpeed * -1), -BarrelRotateAngle, BarrelRotateAngle);
         Barrel.transform.localEulerAngles = BarrelAngle;
     }
 }
