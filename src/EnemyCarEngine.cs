@@ -67,10 +67,8 @@ public class EnemyCarEngine : MonoBehaviour
 	}
 	
 	void Moving () {
-		// Get the car's speed
-		Vector3 currSpeed = rb.velocity;
 		// Speed in units per second
-		CurrentSpeed = currSpeed.magnitude;
+		CurrentSpeed = rb.velocity.magnitude;
 		// Limit the speed to a tenth of MaxSpeed
 		if(CurrentSpeed > MaxSpeed/10f)
 			rb.velocity = (rb.velocity.normalized) * (MaxSpeed/10f); 

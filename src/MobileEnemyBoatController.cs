@@ -175,7 +175,7 @@ void Sound()
         boatExplosionWaterEffect.Stop();
         rigidBody.useGravity = false;
         rigidBody.isKinematic = false;
-        wayPointsGroup = GameObject.FindGameObjectWithTag("Waypoint Group " + boatID.ToString());
+        wayPointsGroup = GameObject.FindGameObjectWithTag("Waypoint Group " + boatID);
         foreach (var boatMesh in boatMeshRenderers)
         {
             // Reading material gives this renderer its own material copy, so other objects sharing

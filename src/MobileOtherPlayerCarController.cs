@@ -277,7 +277,7 @@ public class MobileOtherPlayerCarController : MonoBehaviour {
 		carID = 1;
 
 		//Looking for waypointsgroup based on new car id
-		wayPointsGroup = GameObject.FindGameObjectWithTag("Waypoint Group " + carID.ToString());
+		wayPointsGroup = GameObject.FindGameObjectWithTag("Waypoint Group " + carID);
 		// If no object has the tag, the previous wayPoints are kept and the route restarts at
 		// index 0.
 		if (wayPointsGroup)

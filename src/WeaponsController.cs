@@ -50,7 +50,7 @@ public class WeaponsController : MonoBehaviour {
         PlayerStyleManagerScript = GetComponent<PlayerStyleManager>();
         // Needs a scene object named exactly "RPG Bullet Number Text" that carries a Text
         // component. If none exists, Find returns null and Awake throws.
-        bulletNumberText = GameObject.Find("RPG Bullet Number Text").gameObject.GetComponent<Text>();
+        bulletNumberText = GameObject.Find("RPG Bullet Number Text").GetComponent<Text>();
     }
 
 
