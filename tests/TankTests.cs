@@ -6,7 +6,7 @@ using Xunit;
 
 public class TankTests
 {
-    // ---- Player tank (job 6) ----
+    // ---- Player tank ----
 
     [Fact]
     public void JoysticksDriveAndAimTheTankAndTheShootButtonFiresAShellFromTheCamera()
@@ -179,7 +179,7 @@ public class TankTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- Enemy tank (job 7) ----
+    // ---- Enemy tank ----
 
     [Fact]
     public void SpawnedTanksTakeTheirIdsAndDriveTheirOwnRoutes()

@@ -7,7 +7,7 @@ using Xunit;
 
 public class TrafficCameraTests
 {
-    // ---- 14 Traffic
+    // ---- Traffic
 
     [Fact]
     public void TrafficCarJumpsToTheSpawnAndDrivesOntoTheTargetWhenAVehicleEnters()
@@ -108,7 +108,7 @@ public class TrafficCameraTests
         Assert.Equal(Vector3.zero, far.velocity);
     }
 
-    // ---- 15 Fighter flyovers
+    // ---- Fighter flyovers
 
     [Fact]
     public void FighterSweepsFromTheSpawnToTheTargetWhenThePlayerEntersThenParksBelow()
@@ -170,7 +170,7 @@ public class TrafficCameraTests
         Assert.True(Vector3.Distance(fighter.position, parked) < 1f);
     }
 
-    // ---- 16 Cameras
+    // ---- Cameras
 
     [Fact]
     public void FollowCameraSitsBehindTheTargetAndPullsBackWithSpeed()
@@ -301,7 +301,7 @@ public class TrafficCameraTests
         Assert.Same(pivot.transform, rig.Pivot);
     }
 
-    // ---- 17 Cut scenes and the end
+    // ---- Cut scenes and the end
 
     [Fact]
     public void CutSceneShowsEachCameraForItsTimeThenFadesAndLoadsTheNextScene()
